@@ -1,0 +1,58 @@
+namespace IdeaWall.manage.controls {
+	using System;
+	using System.Web;
+	using System.Web.Security;
+	using System.Web.UI;
+	using System.Web.UI.WebControls;
+	using System.Web.UI.HtmlControls;
+	
+	using Ideas;
+
+	/// <summary>
+	///	Status 的摘要说明。
+	/// </summary>
+	public class Status : System.Web.UI.UserControl {
+		protected System.Web.UI.HtmlControls.HtmlGenericControl StatusBars;
+
+		private void Page_Load(object sender, System.EventArgs e) {
+			if (Common.Action) {
+				StatusBars.Visible = true;
+
+				if (Common.GetSession("Result", false, "1") == "0") {
+					StatusBars.Attributes.Add("class", "bar_success");
+					StatusBars.InnerHtml = Common.GetSession("Message", false, "");
+				}
+				else if (Common.GetSession("Result", false, "1") == "2") {
+					StatusBars.Attributes.Add("class", "bar_warning");
+					StatusBars.InnerHtml = Common.GetSession("Message", false, "");
+				}
+				else {
+					StatusBars.Attributes.Add("class", "bar_error");
+					StatusBars.InnerHtml = Common.GetSession("Message", false, "");
+				}
+
+				Common.Action = false;
+			}
+			else
+				StatusBars.Visible = false;
+		}
+
+		#region Web 窗体设计器生成的代码
+		override protected void OnInit(EventArgs e) {
+			//
+			// CODEGEN: 该调用是 ASP.NET Web 窗体设计器所必需的。
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		/// 设计器支持所需的方法 - 不要使用代码编辑器修改
+		/// 此方法的内容。
+		/// </summary>
+		private void InitializeComponent() {    
+			this.Load += new System.EventHandler(this.Page_Load);
+		}
+		#endregion
+	}
+}

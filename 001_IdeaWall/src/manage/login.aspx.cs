@@ -1,0 +1,37 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+
+namespace IdeaWall.manage
+{
+	public class login : System.Web.UI.Page
+	{
+		protected HtmlInputHidden gourl;
+
+		private void Page_Load(object sender, EventArgs e) {
+			gourl.Value = Request.Params["prevurl"];
+		}
+
+		#region Web Form Designer generated code
+		override protected void OnInit(EventArgs e) 
+		{
+			//
+			// CODEGEN: This call is required by the ASP.NET Web Form Designer.
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		/// Required method for Designer support - do not modify
+		/// the contents of this method with the code editor.
+		/// </summary>
+		private void InitializeComponent() {    
+			this.Load += new System.EventHandler(this.Page_Load);
+
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,99 @@
+using System;
+using System.Data;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+using Ideas;
+
+namespace IdeaWall.manage.topics
+{
+
+	/// <summary>
+	/// _default 的摘要说明。
+	/// </summary>
+	public class _default : Page
+	{
+		protected HtmlInputText searchkey ;
+		protected HtmlGenericControl lStat ;
+		protected HtmlSelect orderby;
+
+		protected HtmlGenericControl lPage ;
+
+		protected DataList d_Topics ;
+		protected HtmlInputHidden sortid ;
+		protected HtmlInputHidden gradeid ;
+		protected HtmlInputHidden userid ;
+		protected HtmlInputHidden topicid ;
+		protected HtmlInputHidden pageid ;
+		protected Label sNick ;
+		protected Label sSort ;
+		protected Label sGrade ;
+		protected Label lguide ;
+	
+		private void Page_Load(object sender, EventArgs e)
+		{
+			Response.Buffer = true ;
+			Response.ExpiresAbsolute = DateTime.Now - new TimeSpan(0 ,1 ,0 ,0) ;
+			Response.Expires = 0 ;
+			Response.CacheControl = "no-cache" ;
+			int uid = Base.toInt(Request.Params["userid"] ,0) ;
+			int sid = Base.toInt(Request.Params["sortid"] ,0) ;
+			int gid = Base.toInt(Request.Params["gradeid"] ,0) ;
+			string skey = Base.toString(Request.Params["searchkey"] ,"").Trim() ;
+			string torder = Base.toString(Request.Params["orderby"],"RDate Desc") ;
+
+			pageid.Value = Base.toInt(Request.Params["pageid"] ,1).ToString() ;
+			searchkey.Value = skey ;
+			orderby.Value = torder ;
+
+			SystemOD sys = new SystemOD();
+			if(sid > 0)
+			{
+				Record r = sys.Sort_Detail(sid) ;
+				sSort.Text = "“" + r.GetString("NamePath") + "”分类：" ;
+			}
+
+			if(gid > 0)
+			{
+				Record r = sys.Grade_Detail(gid) ;
+				sGrade.Text = "“" + r.GetString("Name") + "”分组：" ;
+			}
+
+			if(uid > 0)
+			{
+				Record r = sys.User_Detail(uid) ;
+				userid.Value = uid.ToString() ;
+				sNick.Text = "用户“" + r.GetString("Nick") + "”：" ;
+			}
+
+			DataQuery dq = sys.Topic_Summary(skey ,sid ,gid ,uid ,15 ,torder);
+			d_Topics.DataSource = dq.Records ;
+			d_Topics.DataBind() ;
+			
+			lStat.InnerHtml = "共有 " + dq.RecordCount + " 个主题" ;
+			lPage.InnerHtml = OleDB._op(dq.Pages) ;
+			
+			sys.Dispose() ;
+		}
+
+		#region Web 窗体设计器生成的代码
+		override protected void OnInit(EventArgs e)
+		{
+			//
+			// CODEGEN: 该调用是 ASP.NET Web 窗体设计器所必需的。
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		/// 设计器支持所需的方法 - 不要使用代码编辑器修改
+		/// 此方法的内容。
+		/// </summary>
+		private void InitializeComponent()
+		{    
+			this.Load += new System.EventHandler(this.Page_Load);
+		}
+		#endregion
+	}
+}

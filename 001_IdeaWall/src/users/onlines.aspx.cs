@@ -1,0 +1,54 @@
+namespace IdeaWall.users
+{
+	using System;
+	using System.Web;
+	using System.Web.SessionState;
+	using System.Web.UI;
+	using System.Web.UI.WebControls;
+	using System.Web.UI.HtmlControls;
+	using Ideas;
+
+	public class onlines : System.Web.UI.Page
+	{
+		protected System.Web.UI.WebControls.Repeater rUserNews;
+		protected System.Web.UI.WebControls.Repeater rTopicHot;
+		protected System.Web.UI.WebControls.Repeater rTopicNews;
+		protected System.Web.UI.WebControls.Repeater rUserOnline;
+		protected System.Web.UI.WebControls.Label dqStat;
+		protected System.Web.UI.WebControls.Label dqPage;
+		protected System.Web.UI.WebControls.Literal mTitle;
+	
+		#region Web Form Designer generated code
+		override protected void OnInit(EventArgs e)
+		{
+			//
+			// CODEGEN: This call is required by the ASP.NET Web Form Designer.
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		/// Required method for Designer support - do not modify
+		/// the contents of this method with the code editor.
+		/// </summary>
+		private void InitializeComponent()
+		{    
+			this.Load += new System.EventHandler(this.Page_Load);
+
+		}
+		#endregion
+
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+			WebOD wod = new WebOD();
+			//
+			WI.Output_Repeater(rUserOnline, wod.User_Summary(12), dqStat, dqPage);
+			//
+			wod.Dispose();
+			//
+			WI.Output_Title(mTitle, "在线用户 ");
+		}
+		
+	}
+}
