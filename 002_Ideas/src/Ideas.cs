@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
-using System.Data.OleDb;
+using Jet.OleDb;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
