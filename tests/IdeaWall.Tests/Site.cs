@@ -29,6 +29,7 @@ namespace IdeaWall.Tests
             Root = Path.Combine(Work, "root"); Run = Path.Combine(Work, "run");
             Copy(Path.Combine(Repo, "001_IdeaWall", "src"), Root);
             File.Delete(Path.Combine(Root, "App_Data", "ideas.db"));
+            File.Copy(Path.Combine(Repo, "tests", "IdeaWall.Tests", "captcha.aspx"), Path.Combine(Root, "manage", "captcha.aspx"));
             int Http = FreePort(), Fcgi = FreePort(), Smtp = FreePort();
             string Config = File.ReadAllText(Path.Combine(Root, "Web.config")).Replace("port=\"25\"", "port=\"" + Smtp + "\"");
             foreach (var s in Settings)
@@ -65,9 +66,30 @@ namespace IdeaWall.Tests
 
         public Browser Browser() { return new Browser(Url); }
 
+        // A new member, joined through the join form and logged in.
+        public Browser Member(string Email, string Password = "abc123", string Nick = null)
+        {
+            Browser b = Browser();
+            b.Post("/member/save.aspx?Result=Invite_Join", "email", Email, "password", Password, "nick", Nick ?? Email.Split('@')[0], "sex", "0", "birthday", "1990-05-06");
+            b.Post("/service/user_action.aspx", "Command", "User_Logon", "email", Email, "password", Password);
+            return b;
+        }
+
+        // A visitor logged in to the admin area (by default as the built-in administrator), with
+        // the captcha that the session holds.
+        public Browser Admin(string Username = "superuser@portal.example", string Password = "<ADMIN_PASSWORD>", Browser b = null)
+        {
+            b = b ?? Browser();
+            b.Client.GetAsync("/manage/validate.aspx").Wait();
+            string Captcha = b.Get("/manage/captcha.aspx").Trim();
+            b.Post("/manage/services/manager_action.aspx", "Command", "Manager_Logon", "username", Username, "password", Password, "validatecode", Captcha);
+            return b;
+        }
+
         public void Dispose()
         {
             try { Process.Start("kill", "-TERM " + Server.Id).WaitForExit(); Server.WaitForExit(15000); } catch { }
+            try { Directory.Delete(Path.GetDirectoryName(Root), true); } catch { }
         }
 
         private static int FreePort()

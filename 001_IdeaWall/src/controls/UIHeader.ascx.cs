@@ -55,7 +55,7 @@ namespace IdeaWall.controls {
                 int u1 = Base.toInt(Common.GetSession("News", true), 0);
 				// & becomes | so the whole current URL fits in one prevurl value. Otherwise its
 				// parameters would be read as parameters of the target page.
-				string url=Request.Url.AbsoluteUri.Replace("&","|");
+				string url=Request.RawUrl.Replace("&","|");
 				
 				lPerson.Visible=true;
 				lMember.Visible=false;
@@ -69,7 +69,7 @@ namespace IdeaWall.controls {
 				// When onlyInvite is true, the join link reads as contact-the-administrator
 				// instead of register.
 				bool onlymembers=Base.toBool(Base.GetConfig("onlyInvite"),false);
-				string url=Request.Url.AbsoluteUri.Replace("&","|");
+				string url=Request.RawUrl.Replace("&","|");
 				
 				lPerson.Visible=false;
 				lMember.Visible=true;

@@ -1,0 +1,2 @@
+<%@ Control Language="c#" AutoEventWireup="false" Inherits="IdeaWall.manage.controls.Mate" %>
+<title><%=AppName%> 管理</title>
