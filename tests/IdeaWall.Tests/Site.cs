@@ -30,8 +30,11 @@ namespace IdeaWall.Tests
             Copy(Path.Combine(Repo, "001_IdeaWall", "src"), Root);
             File.Delete(Path.Combine(Root, "App_Data", "ideas.db"));
             File.Copy(Path.Combine(Repo, "tests", "IdeaWall.Tests", "captcha.aspx"), Path.Combine(Root, "manage", "captcha.aspx"));
-            int Http = FreePort(), Fcgi = FreePort(), Smtp = FreePort();
-            string Config = File.ReadAllText(Path.Combine(Root, "Web.config")).Replace("port=\"25\"", "port=\"" + Smtp + "\"");
+            int Http = FreePort(), Fcgi = FreePort();
+            // the site mails to port 25 of smtpServer: each site's sink listens on a loopback address of its own
+            string Smtp = "127.0." + Random.Shared.Next(1, 255) + "." + Random.Shared.Next(2, 255);
+            Settings = new Dictionary<string, string>(Settings) { ["smtpServer"] = Smtp };
+            string Config = File.ReadAllText(Path.Combine(Root, "Web.config"));
             foreach (var s in Settings)
                 Config = Regex.Replace(Config, "key=\"" + s.Key + "\" value=\"[^\"]*\"", "key=\"" + s.Key + "\" value=\"" + s.Value + "\"");
             File.WriteAllText(Path.Combine(Root, "Web.config"), Config);
@@ -40,7 +43,7 @@ namespace IdeaWall.Tests
             var Start = new ProcessStartInfo("bash", Path.Combine(Repo, "start.sh")) { UseShellExecute = false };
             Start.Environment["ROOT"] = Root; Start.Environment["RUN"] = Run;
             Start.Environment["HTTP_PORT"] = Http.ToString(); Start.Environment["FCGI_PORT"] = Fcgi.ToString();
-            Start.Environment["SMTP_PORT"] = Smtp.ToString();
+            Start.Environment["SMTP_HOST"] = Smtp;
             Server = Process.Start(Start);
             Url = "http://127.0.0.1:" + Http;
             for (int i = 0; i < 120; i++)

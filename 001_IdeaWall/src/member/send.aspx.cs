@@ -21,6 +21,8 @@ namespace IdeaWall.member
             Ideas.Record user = user_od.User_Detail_By_Email(Request.Params["email"]);
 
             if (user.GetInt("ID") > 0) {
+                string password = new Ideas.Encrypt().DecryptString(user.GetString("Password")).TrimEnd('\0');
+                Ideas.SMTPMail.SendMail(user.GetString("Email"), "找回丢失的密码", "您的密码为：" + HttpUtility.HtmlEncode(password));
                 l_success.Text = "恭喜您！找回丢失的密码成功，您的密码已经发送至您注册时填写的电子邮箱帐号：" + HttpUtility.HtmlEncode(Request.Params["email"]) + "，请及时查收。";
                 p_success.Visible = true;
             } else {

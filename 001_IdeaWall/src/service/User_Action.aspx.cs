@@ -127,7 +127,7 @@ namespace IdeaWall.service
 		{
 			string strTest = strUrl.Trim().Replace("\\","/");
 			Uri uri;
-			if(strTest.StartsWith("//") || Uri.TryCreate(strTest, UriKind.Absolute, out uri))
+			if(strTest.StartsWith("//") || (!strTest.StartsWith("/") && Uri.TryCreate(strTest, UriKind.Absolute, out uri)))
 				return strDefault;
 			return strUrl;
 		}
