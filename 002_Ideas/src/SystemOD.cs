@@ -312,10 +312,10 @@ namespace Ideas
 			//获取即将被删除记录的名称
 			Record	row	=	Sort_Detail(ID);
 			//查询图片文件路径列表
-			SQL	=	"Select Icon From DB_SORT Where ID="+ID+" Or IDPath Like '"+row.GetString("IDPath")+"%'";
+			SQL	=	"Select Icon From DB_SORT Where ID="+ID+" Or IDPath Like '"+row.GetString("IDPath")+"-%'";
 			string[]	files	=	od.ExecuteStrings(SQL);
 			//删除文件记录
-			SQL	=	"Delete From DB_SORT Where ID="+ID+" Or IDPath Like '"+row.GetString("IDPath")+"%'";
+			SQL	=	"Delete From DB_SORT Where ID="+ID+" Or IDPath Like '"+row.GetString("IDPath")+"-%'";
 			bool	ret	=	od.ExecuteResult(SQL);
 			if(ret)
 			{

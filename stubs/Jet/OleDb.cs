@@ -56,12 +56,20 @@ namespace Jet.OleDb
 
         public object ExecuteScalar()
         {
-            return JetSql.Value(Inner.ExecuteScalar(), null);
+            return JetSql.Value(Run(() => Inner.ExecuteScalar()), null);
         }
 
-        public int ExecuteNonQuery() { return Inner.ExecuteNonQuery(); }
+        public int ExecuteNonQuery() { return Run(() => Inner.ExecuteNonQuery()); }
 
-        public OleDbDataReader ExecuteReader() { return new OleDbDataReader(Inner.ExecuteReader()); }
+        public OleDbDataReader ExecuteReader() { return new OleDbDataReader(Run(() => Inner.ExecuteReader())); }
+
+        // SQLite's messages span two lines ("SQLite error\n..."); Jet's are one line, which the SQL
+        // tool writes into a script string.
+        private static T Run<T>(Func<T> Call)
+        {
+            try { return Call(); }
+            catch (SqliteException e) { throw new DataException(e.Message.Replace("\r", "").Replace("\n", " ")); }
+        }
 
         public void Dispose() { Inner.Dispose(); }
     }

@@ -1,0 +1,13 @@
+<%@ Page Language="c#" AutoEventWireup="false" Inherits="IdeaWall.manage.template._default" %>
+<%@ Register TagPrefix="uc" TagName="Header" Src="../controls/header.ascx" %>
+<%@ Register TagPrefix="uc" TagName="Mate" Src="../controls/mate.ascx" %>
+<%@ Register TagPrefix="uc" TagName="Status" Src="../controls/status.ascx" %>
+<html>
+<head><uc:Mate id="Mate" runat="server"></uc:Mate></head>
+<body>
+<uc:Header id="Header" runat="server"></uc:Header>
+<uc:Status id="Status" runat="server"></uc:Status>
+<h3>模板管理</h3>
+<asp:Label id="lusernick" runat="server"></asp:Label>
+</body>
+</html>
