@@ -317,7 +317,7 @@ namespace Ideas
         // 话题分类阅读权限
         public bool Sort_Read_Popem(int TopicID, int GradeID)
         {
-            string Sql = "Select Count(*) From DB_TOPIC Where "
+            string Sql = "Select Count(*) From DB_TOPIC Where ID=" + TopicID + " And "
                         + "(Exists(Select * From DB_SORT Where ReadPopem=0 And ID=DB_TOPIC.SortID)"
                         + " Or Exists(Select * From DB_SORT_GRADE Where GradeID=" + GradeID + " And SortID=DB_TOPIC.SortID) "
                         + ") ";

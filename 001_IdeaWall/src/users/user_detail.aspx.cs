@@ -61,6 +61,7 @@ namespace IdeaWall.users
 			//
 			gNick.Text = rUser.GetString("Nick");
 			tNick.Text = rUser.GetString("Nick");
+			hSend.NavigateUrl = Common.Local + "/personal/messages/send.aspx?recvsid=" + xuserid;
 			//
 			WI.Output_Repeater(rTopics, wod.User_Topics_Summary(xuserid, xorderby, 12), dqStat, dqPage);
 			//
