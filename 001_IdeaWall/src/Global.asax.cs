@@ -5,12 +5,13 @@ using System.Text.RegularExpressions;
 namespace IdeaWall
 {
 	/// <summary>
-	/// 请求开始时：路径转为小写，并转换 u,N / sort,N / grade,N / date,日期 地址
+	/// 请求开始时：声明 utf-8 编码，路径转为小写，并转换 u,N / sort,N / grade,N / date,日期 地址
 	/// </summary>
 	public class Global : System.Web.HttpApplication
 	{
 		protected void Application_BeginRequest(object sender, EventArgs e)
 		{
+			Response.Charset = "utf-8";
 			string Path		= Request.Path.ToLower();
 			string Query	= Request.QueryString.ToString();
 			string Param	= null;
