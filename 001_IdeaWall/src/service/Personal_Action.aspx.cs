@@ -114,7 +114,7 @@ public class Personal_Action : System.Web.UI.Page
 		}
 		else
 		{
-			Redirect_To="../Personal/Safe.aspx";
+			Redirect_To="../Personal/Infos/Safe.aspx";
 			Common.SetActionResult("1","您提供的旧密码不正确");
 		}
         
