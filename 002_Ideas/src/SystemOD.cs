@@ -1195,7 +1195,7 @@ namespace Ideas
 			if(!Base.isNull(Size))	css	+=	"font-size:"+Size+";";
 			if(!Base.isNull(Color))	css	+=	"color:"+Color+";";
 			Tags	=	IdList(Tags);
-			SQL	=	"Update DB_TAG Set Name_Html='<font style=\""+OleDB._sf(css)+"\">'+Name+'</font>' Where ID In ("+Tags+")";
+			SQL	=	"Update DB_TAG Set Name_Html='<font style=\""+css.Replace("'", "''")+"\">'+Name+'</font>' Where ID In ("+Tags+")";
 			if(od.ExecuteQuery(SQL)>0)
 			{
 				//创建管理员日志

@@ -50,12 +50,14 @@ namespace IdeaWall.manage.topics
 			if(sid > 0)
 			{
 				Record r = sys.Sort_Detail(sid) ;
+				sortid.Value = sid.ToString() ;
 				sSort.Text = "“" + r.GetString("NamePath") + "”分类：" ;
 			}
 
 			if(gid > 0)
 			{
 				Record r = sys.Grade_Detail(gid) ;
+				gradeid.Value = gid.ToString() ;
 				sGrade.Text = "“" + r.GetString("Name") + "”分组：" ;
 			}
 

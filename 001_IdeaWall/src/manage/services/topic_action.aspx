@@ -1,0 +1,1 @@
+<%@ Page Language="c#" AutoEventWireup="false" Inherits="IdeaWall.manage.services.topic_action" %>
