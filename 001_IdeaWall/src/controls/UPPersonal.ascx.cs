@@ -100,7 +100,7 @@ namespace IdeaWall.controls {
                 Common.SetActionResult("1", "对不起！您尚未登录或离开太久，请先登录。");
                 // A prevurl already on this request is passed on URL-encoded. Without one, the
                 // current URL is used with & turned into |.
-                string url = Base.isNull(Request.Params["prevurl"]) ? Request.Url.AbsoluteUri.Replace("&", "|") : Server.UrlEncode(Request.Params["prevurl"]);
+                string url = Base.isNull(Request.Params["prevurl"]) ? Request.RawUrl.Replace("&", "|") : Server.UrlEncode(Request.Params["prevurl"]);
                 Response.Redirect(Common.Local + "/Member/Login.aspx?prevurl=" + url);
             }
         }

@@ -39,7 +39,7 @@ namespace IdeaWall.manage.controls {
 			else {
 				Common.SetActionResult("1", "对不起！管理员尚未登录或离开太久。");
 
-				Response.Redirect(Common.Local + "/Manage/Login.aspx?prevurl=" + Request.Url.AbsoluteUri.Replace("&", "|"));
+				Response.Redirect(Common.Local + "/Manage/Login.aspx?prevurl=" + Request.RawUrl.Replace("&", "|"));
 			}
 		}
 
