@@ -11,6 +11,9 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
 
+// One site starts at a time: Mono failed now and then to load IdeaWall.Global when several started at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace IdeaWall.Tests
 {
     // The site started through start.sh on free ports, with its own copy of the web root and
