@@ -11,9 +11,6 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
 
-// One site starts at a time: Mono failed now and then to load IdeaWall.Global when several started at once.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace IdeaWall.Tests
 {
     // The site started through start.sh on free ports, with its own copy of the web root and
@@ -51,8 +48,17 @@ namespace IdeaWall.Tests
             Url = "http://127.0.0.1:" + Http;
             for (int i = 0; i < 120; i++)
             {
-                try { using (var c = new TcpClient("127.0.0.1", Http)) { } using (var c = new TcpClient("127.0.0.1", Fcgi)) { } return; }
+                try { using (var c = new TcpClient("127.0.0.1", Http)) { } using (var c = new TcpClient("127.0.0.1", Fcgi)) { } break; }
                 catch (SocketException) { Thread.Sleep(500); }
+            }
+            // Mono now and then starts an application that cannot find IdeaWall.Global: such a start
+            // is restarted (a touched Web.config) before the tests begin.
+            for (int i = 0; i < 5; i++)
+            {
+                using (var c = new HttpClient())
+                    if (c.GetAsync(Url + "/member/login.aspx").Result.IsSuccessStatusCode) return;
+                File.SetLastWriteTime(Path.Combine(Root, "Web.config"), DateTime.Now);
+                Thread.Sleep(3000);
             }
             throw new Exception("the site did not start");
         }
