@@ -48,17 +48,8 @@ namespace IdeaWall.Tests
             Url = "http://127.0.0.1:" + Http;
             for (int i = 0; i < 120; i++)
             {
-                try { using (var c = new TcpClient("127.0.0.1", Http)) { } using (var c = new TcpClient("127.0.0.1", Fcgi)) { } break; }
+                try { using (var c = new TcpClient("127.0.0.1", Http)) { } using (var c = new TcpClient("127.0.0.1", Fcgi)) { } return; }
                 catch (SocketException) { Thread.Sleep(500); }
-            }
-            // Mono now and then starts an application that cannot find IdeaWall.Global: such a start
-            // is restarted (a touched Web.config) before the tests begin.
-            for (int i = 0; i < 5; i++)
-            {
-                using (var c = new HttpClient())
-                    if (c.GetAsync(Url + "/member/login.aspx").Result.IsSuccessStatusCode) return;
-                File.SetLastWriteTime(Path.Combine(Root, "Web.config"), DateTime.Now);
-                Thread.Sleep(3000);
             }
             throw new Exception("the site did not start");
         }
