@@ -58,7 +58,7 @@ namespace Ideas
             ret = ms.ToArray();
             cs.Close();
             ms.Close();
-            return EncodingMode.GetString(ret);
+            return Convert.ToBase64String(ret);
         }
         /// <summary>
         /// 用des算法解密字符串
@@ -69,7 +69,7 @@ namespace Ideas
         {
             byte[] rgbIV = System.Text.Encoding.ASCII.GetBytes(iv);
             byte[] key = System.Text.Encoding.ASCII.GetBytes(EncryptKey);
-            byte[] inputByteArray = EncodingMode.GetBytes(str);
+            byte[] inputByteArray = Convert.FromBase64String(str);
             byte[] ret = new byte[inputByteArray.Length];
 
             ICryptoTransform ct = des.CreateDecryptor(key, rgbIV);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Net;
 using System.Net.Http;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -44,6 +45,18 @@ namespace IdeaWall.Tests
             Assert.StartsWith("/manage/login.aspx", b.Location, NoCase);
             b.Get("/manage/default.aspx");
             Assert.StartsWith("/manage/login.aspx?prevurl=", b.Location, NoCase);
+        }
+
+        [Fact]
+        public void AGuestSentToTheAdminLoginLandsOnTheConfigurationPageAfterLogon()
+        {
+            Browser b = Site.Browser();
+            string Login = b.Get("/manage/configs/grades.aspx");
+            string Gourl = WebUtility.HtmlDecode(Regex.Match(Login, "id=\"gourl\"[^>]*value=\"([^\"]*)\"").Groups[1].Value);
+            b.Get("/manage/validate.aspx");
+            string Code = b.Get("/manage/captcha.aspx").Trim();
+            b.Post(Manager, "Command", "Manager_Logon", "username", "superuser@portal.example", "password", "<ADMIN_PASSWORD>", "validatecode", Code, "gourl", Gourl);
+            Assert.Equal("/manage/configs/grades.aspx", b.Location, ignoreCase: true);
         }
 
         [Fact]

@@ -53,12 +53,12 @@ namespace IdeaWall.Tests
         [Fact]
         public void LostPasswordIsMailedToAKnownEmailOnly()
         {
-            Site.Member("forget1@example.com", "abc123", "ForgetOne"); // a password whose cipher text survives the UTF-16 round trip
+            Site.Member("forget1@example.com", "Secret11", "ForgetOne"); // its DES cipher bytes are no valid UTF-16
             Browser b = Site.Browser();
             Assert.Contains("电子邮箱帐号不存在", b.Post("/member/send.aspx", "email", "nobody@example.com"));
             Assert.Contains("找回丢失的密码成功", b.Post("/member/send.aspx", "email", "forget1@example.com"));
             Assert.Contains("To: <forget1@example.com>", Site.Mails);
-            Assert.Contains("abc123", Site.Mails);
+            Assert.Contains("Secret11", Site.Mails);
         }
     }
 

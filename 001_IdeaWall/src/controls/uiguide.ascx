@@ -2,7 +2,7 @@
 <div id="guide">
 	<h3>专辑</h3>
 	<asp:Repeater id="rSpecials" runat="server"><ItemTemplate>
-		<div><a href="<%#DataBinder.Eval(Container.DataItem,"Local")%>/topics/special_detail.aspx?specialid=<%#DataBinder.Eval(Container.DataItem,"ID")%>"><%#DataBinder.Eval(Container.DataItem,"Title")%></a></div>
+		<div><a href="<%#DataBinder.Eval(Container.DataItem,"Local")%>/topics/special_detail.aspx?specialid=<%#DataBinder.Eval(Container.DataItem,"ID")%>"><%#DataBinder.Eval(Container.DataItem,"Name")%></a></div>
 	</ItemTemplate></asp:Repeater>
 	<h3>分类</h3>
 	<asp:Repeater id="rSorts" runat="server"><ItemTemplate>

@@ -26,7 +26,7 @@ namespace IdeaWall.manage.configs {
 			int d=Base.toInt(Common.GetSessionItem("PopemID","0"),0);
 			if (d<2){
 				Common.SetActionResult("1","对不起！您不具备修改配置的权限。");
-				Response.Redirect(Common.Local+"/Manage/Login.aspx?prevurl="+Request.Url.AbsoluteUri.Replace("&","|"));
+				Response.Redirect(Common.Local+"/Manage/Login.aspx?prevurl="+Request.RawUrl.Replace("&","|"));
 			}
 		}
 		

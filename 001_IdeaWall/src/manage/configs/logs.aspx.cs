@@ -40,7 +40,7 @@ namespace IdeaWall.manage.configs {
 			// Only PopemID 2 or above may query the logs. Lower ranks are sent to the admin login.
 			if (d<2){
 				Common.SetActionResult("1","对不起！您不具备修改配置的权限。");
-				Response.Redirect(Common.Local+"/Manage/Login.aspx?prevurl="+Request.Url.AbsoluteUri.Replace("&","|"));
+				Response.Redirect(Common.Local+"/Manage/Login.aspx?prevurl="+Request.RawUrl.Replace("&","|"));
 				return;
 			}
 

@@ -29,7 +29,7 @@ namespace IdeaWall.manage.configs
 			{
 				Common.SetActionResult("1", "对不起！您不具备修改配置的权限。");
 
-				Response.Redirect(Common.Local+"/Manage/Login.aspx?prevurl=" + Request.Url.AbsoluteUri.Replace("&", "|"));
+				Response.Redirect(Common.Local+"/Manage/Login.aspx?prevurl=" + Request.RawUrl.Replace("&", "|"));
 			}
 			else
 			{

@@ -36,7 +36,7 @@ namespace IdeaWall.manage.users
             int popemID = Ideas.Base.toInt(Ideas.Common.GetSessionItem("PopemID", "0"), 0);
             if (popemID < 2) {
                 Ideas.Common.SetActionResult("1", "对不起！您不具备用户管理的权限。");
-                Response.Redirect(Ideas.Common.Local + "/Manage/Login.aspx?prevurl=" + Request.Url.AbsoluteUri.Replace("&", "|"));
+                Response.Redirect(Ideas.Common.Local + "/Manage/Login.aspx?prevurl=" + Request.RawUrl.Replace("&", "|"));
                 return;
             }
 
