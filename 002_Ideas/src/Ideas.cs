@@ -85,9 +85,10 @@ namespace Ideas
 			if (Conn.State == ConnectionState.Open) Conn.Close();
 			Conn.Dispose();
 		}
-		public object ExecuteScalar(string Sql)
+		public object ExecuteScalar(string Sql, params object[] Values)
 		{
 			OleDbCommand Cmd = new OleDbCommand(Sql,Conn);
+			foreach(object Value in Values) Cmd.Parameters.AddWithValue("?", Value);
 			try
 			{
 				return Cmd.ExecuteScalar();
@@ -101,9 +102,10 @@ namespace Ideas
 				Cmd.Dispose();
 			}
 		}
-		public int ExecuteQuery(string Sql)
+		public int ExecuteQuery(string Sql, params object[] Values)
 		{
 			OleDbCommand Cmd = new OleDbCommand(Sql,Conn);
+			foreach(object Value in Values) Cmd.Parameters.AddWithValue("?", Value);
 			try
 			{
 				return Cmd.ExecuteNonQuery();
@@ -224,11 +226,11 @@ namespace Ideas
 				Rd.Dispose();
 			}
 		}
-		public DataQuery ExecuteDataSet(string Sql,string Scl,int PageID,int PageSize) 
+		public DataQuery ExecuteDataSet(string Sql,string Scl,int PageID,int PageSize,params object[] Values) 
 		{
 			//集体变量
 			DataQuery DataQuery = new DataQuery();
-			int RecordCount = ExecuteInt(Scl);
+			int RecordCount = Base.toInt(ExecuteScalar(Scl, Values),0);
 			double x = (double)RecordCount / (double)PageSize;
 			if (x != Math.Ceiling(x)) x =  Math.Ceiling(x);
 			
@@ -283,6 +285,7 @@ namespace Ideas
 			DataQuery.RecordCount = RecordCount;
 
 			OleDbDataAdapter Rd = new OleDbDataAdapter(Sql,Conn);
+			foreach(object Value in Values) Rd.SelectCommand.Parameters.AddWithValue("?", Value);
 			try
 			{
 				Rd.Fill(DataQuery.Records, (PageID-1) * PageSize , PageSize, "DataList");

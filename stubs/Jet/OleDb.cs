@@ -52,7 +52,10 @@ namespace Jet.OleDb
         public OleDbCommand(string Sql, OleDbConnection Conn)
         {
             Inner = new SqliteCommand(JetSql.ToSqlite(Sql), Conn.Inner);
+            Parameters = new OleDbParameterCollection(Inner);
         }
+
+        public OleDbParameterCollection Parameters { get; private set; }
 
         public object ExecuteScalar()
         {
@@ -72,6 +75,19 @@ namespace Jet.OleDb
         }
 
         public void Dispose() { Inner.Dispose(); }
+    }
+
+    // Jet's parameters are positional ("?"): their names are not used.
+    public class OleDbParameterCollection
+    {
+        private SqliteCommand Command;
+
+        internal OleDbParameterCollection(SqliteCommand Command) { this.Command = Command; }
+
+        public void AddWithValue(string Name, object Value)
+        {
+            Command.Parameters.Add(new SqliteParameter { Value = Value ?? DBNull.Value });
+        }
     }
 
     public class OleDbDataReader
@@ -99,6 +115,8 @@ namespace Jet.OleDb
         {
             Command = new OleDbCommand(Sql, Conn);
         }
+
+        public OleDbCommand SelectCommand { get { return Command; } }
 
         public int Fill(DataTable Table) { return Fill(Table, 0, 0); }
 
