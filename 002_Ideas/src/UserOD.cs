@@ -514,11 +514,14 @@ namespace Ideas
         /// 批量删除帖子
         /// </summary>
         /// <param name="Topics">主题ID组</param>
+        /// <param name="UserID">用户ID</param>
         /// <returns>Bool</returns>
-        public bool Topics_Delete(string Topics)
+        public bool Topics_Delete(string Topics, int UserID)
         {
-            string cmdText;
-            Topics = ToIdList(Topics);
+            string cmdText, mine = "";
+            foreach (string t in ToIdList(Topics).Split(','))
+                if (Base.toInt(od.ExecuteScalar("Select Count(*) From DB_TOPIC Where ID=? And UserID=?", int.Parse(t), UserID), 0) > 0) mine += "," + t;
+            Topics = ToIdList(mine);
             cmdText = "Delete From DB_TOPIC Where ID In (" + Topics + ") Or (ParentID In (" + Topics + ") And ParentID>0) ";
             if (od.ExecuteQuery(cmdText) > 0)
             {
@@ -823,19 +826,21 @@ namespace Ideas
         /// 删除文件
         /// </summary>
         /// <param name="Files">文件组</param>
+        /// <param name="UserID">用户ID</param>
         /// <returns>Bool</returns>
-        public bool Files_Delete(string Files)
+        public bool Files_Delete(string Files, int UserID)
         {
             Files = ToIdList(Files);
             string cmdText = "Select * From DB_USER_FILE Where ID In (" + Files + ") ";
             DataTable drDa = od.ExecuteTable(cmdText);
             for (int i = 0; i < drDa.Rows.Count; i++)
             {
+                if (Base.toInt(drDa.Rows[i]["UserID"], 0) != UserID) continue;
                 Photo.FileDelete(Base.toString(drDa.Rows[i]["Normal"], ""));
                 Photo.FileDelete(Base.toString(drDa.Rows[i]["Mini"], ""));
             }
-            cmdText = "Delete * From DB_USER_FILE Where ID In (" + Files + ") ";
-            return od.ExecuteResult(cmdText);
+            cmdText = "Delete * From DB_USER_FILE Where ID In (" + Files + ") And UserID=?";
+            return od.ExecuteQuery(cmdText, UserID) > 0;
         }
 
         /// <summary>

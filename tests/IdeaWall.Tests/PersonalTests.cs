@@ -61,6 +61,8 @@ namespace IdeaWall.Tests
             Assert.Contains("Posted topic P2", b.Get("/personal/ireply.aspx"));
 
             Assert.Contains("value=\"" + Topic + "\"", a.Get("/personal/default.aspx?searchkey=P2"));
+            Assert.Contains("彻底删除主题失败", b.Post("/service/topics_action.aspx", "Command", "Topics_Delete", "Topic", Topic));
+            Assert.Equal("2", Site.Sql("Select Count(*) From DB_TOPIC Where ID=" + Topic + " Or ParentID=" + Topic));
             string After = a.Post("/service/topics_action.aspx", "Command", "Topics_Delete", "Topic", Topic);
             Assert.Contains("彻底删除主题成功", After);
             Assert.DoesNotContain("Posted topic P2", After);
@@ -177,6 +179,13 @@ namespace IdeaWall.Tests
             Assert.DoesNotContain("SpecTopic B", Left);
             Assert.Equal("1|3", Site.Sql("Select TCount, RCount From DB_SPECIAL Where ID=" + Special));
 
+            Browser x = Site.Member("spec2@example.com", "abc123", "SpecTwo");
+            Assert.Contains("修改专辑信息失败", x.Post("/service/topics_action.aspx", "Command", "Special_Modify", "sid", Special, "title", "NotYours", "content", "x"));
+            Assert.Contains("为专辑添加主题失败", x.Post("/service/topics_action.aspx", "Command", "Special_Topic_Entry", "specialid", Special, "topicsid", B));
+            Assert.Contains("从专辑中删除主题失败", x.Post("/service/topics_action.aspx", "Command", "Special_Topics_Delete", "specialid", Special, "Topic", Ids[0] + "," + Ids[1]));
+            Assert.Contains("删除专辑失败", x.Get("/service/topics_action.aspx?Command=Special_Delete&specialid=" + Special));
+            Assert.Equal("AlbumRenamed|1", Site.Sql("Select Name, TCount From DB_SPECIAL Where ID=" + Special));
+
             string Listed = a.Get("/personal/specials/default.aspx");
             Assert.Contains("AlbumRenamed", Listed);
             Assert.DoesNotContain("AlbumRenamed", a.Get("/service/topics_action.aspx?Command=Special_Delete&specialid=" + Special));
@@ -220,6 +229,11 @@ namespace IdeaWall.Tests
             Assert.Contains("renamed.txt", a.Get("/personal/files/my_files_editor.aspx?type=all"));
 
             string Ids = Site.Sql("Select ID From DB_USER_FILE Where UserID=" + User).Replace("\n", ",");
+            Browser x = Site.Member("file2@example.com", "abc123", "FileTwo");
+            Assert.Contains("修改文件名失败", x.Post("/service/topics_action.aspx", "Command", "File_Modify", "FileID", Text, "filename", "notyours.txt"));
+            Assert.Contains("删除选中的文件失败", x.Post("/service/topics_action.aspx", "Command", "Files_Delete", "File", Ids));
+            Assert.Equal("pic.png|renamed.txt", Site.Sql("Select Name From DB_USER_FILE Where UserID=" + User + " Order By ID").Replace("\n", "|"));
+            foreach (string f in Disk) Assert.True(File.Exists(Path.Combine(Site.Root, f.TrimStart('/'))), f);
             Assert.Contains("删除选中的文件成功", a.Post("/service/topics_action.aspx", "Command", "Files_Delete", "File", Ids));
             foreach (string f in Disk) Assert.False(File.Exists(Path.Combine(Site.Root, f.TrimStart('/'))), f);
         }

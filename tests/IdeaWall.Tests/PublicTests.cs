@@ -222,6 +222,8 @@ namespace IdeaWall.Tests
 
             Browser c = NewMember(out int Cid);
             Assert.Contains("没有权限", c.Get("/topics/topic_action.aspx?Command=Delete&TopicID=" + T));
+            Assert.Contains("没有权限", c.Post("/service/topics_action.aspx", "Command", "Topic_Delete", "topicid", T.ToString(), "remark", "不是我的"));
+            Assert.DoesNotContain("=====", Site.Sql("Select Content From DB_TOPIC Where ID=" + T));
             Assert.Contains("value=\"Topic_Complaint\"", c.Get("/topics/topic_action.aspx?Command=Complaint&TopicID=" + T));
             Assert.Contains("举报主题成功", c.Post("/service/topics_action.aspx", "Command", "Topic_Complaint", "topicid", T.ToString(), "remark", "广告"));
             Assert.Contains("多次举报", c.Post("/service/topics_action.aspx", "Command", "Topic_Complaint", "topicid", T.ToString(), "remark", "广告"));

@@ -222,7 +222,7 @@ namespace IdeaWall.service
 				string strTopic = Request.Params["Topic"];
 				int iMe = (int)UserOD.Current_ID;
 				UserOD mo = new UserOD();
-				if(mo.Topics_Delete(strTopic))
+				if(mo.Topics_Delete(strTopic,iMe))
 				{
 					Common.SetActionResult("0","恭喜您！彻底删除主题成功。");
 					strNavigateUrl = "../Personal/Default.aspx";
@@ -259,6 +259,11 @@ namespace IdeaWall.service
 					if(mo.Topic_Action_Exists(iTopic,(int)Ideas.Enum.Topic_Action.删除))
 					{
 						Common.SetActionResult("1","对不起！您不能对同一主题执行多次删除操作。");
+						strNavigateUrl = "../Topics/Topic_Detail.aspx?topicid=" + iParentTopicID;
+					}
+					else if(iMe != rTopic.GetInt("UserID") && Base.toInt(Common.GetSessionItem("PopemID", "0"), 0) <= 0)
+					{
+						Common.SetActionResult("1","对不起！您没有权限执行此操作。");
 						strNavigateUrl = "../Topics/Topic_Detail.aspx?topicid=" + iParentTopicID;
 					}
 					else 
@@ -380,7 +385,7 @@ namespace IdeaWall.service
 				int iSpecialID = (int)Base.toInt((object)Request.Params["sid"],0);
 				int iMe = (int)UserOD.Current_ID;
 				UserOD mo = new UserOD();
-				if(mo.Special_Modify(iSpecialID,Request.Params["title"],Request.Params["content"]))
+				if(mo.Special_Detail(iSpecialID).GetInt("UserID") == iMe && mo.Special_Modify(iSpecialID,Request.Params["title"],Request.Params["content"]))
 				{
 					Common.SetActionResult("0","恭喜您！修改专辑信息成功。");
 					strNavigateUrl = "../Personal/specials/Default.aspx";
@@ -410,7 +415,7 @@ namespace IdeaWall.service
 				int iSpecialID = (int)Base.toInt((object)Request.Params["specialid"],0);
 				int iMe = (int)UserOD.Current_ID;
 				UserOD mo = new UserOD();
-				if(mo.Special_Delete(iSpecialID))
+				if(mo.Special_Detail(iSpecialID).GetInt("UserID") == iMe && mo.Special_Delete(iSpecialID))
 				{
 					Common.SetActionResult("0","恭喜您！删除专辑成功。");
 					strNavigateUrl = "../Personal/specials/default.aspx";
@@ -440,7 +445,7 @@ namespace IdeaWall.service
 				int iSpecialID = (int)Base.toInt((object)Request.Params["specialid"],0);
 				int iMe = (int)UserOD.Current_ID;
 				UserOD mo = new UserOD();
-				if(mo.Special_Topic_Entry(iSpecialID,Request.Params["topicsid"]))
+				if(mo.Special_Detail(iSpecialID).GetInt("UserID") == iMe && mo.Special_Topic_Entry(iSpecialID,Request.Params["topicsid"]))
 				{
 					Common.SetActionResult("0","恭喜您！为专辑添加主题成功。");
 					strNavigateUrl = "../Personal/specials/topics.aspx?specialid=" + iSpecialID;
@@ -470,7 +475,7 @@ namespace IdeaWall.service
 				int iSpecialID = (int)Base.toInt((object)Request.Params["specialid"],0);
 				int iMe = (int)UserOD.Current_ID;
 				UserOD mo = new UserOD();
-				if(mo.Special_Topics_Delete(iSpecialID,Request.Params["Topic"]))
+				if(mo.Special_Detail(iSpecialID).GetInt("UserID") == iMe && mo.Special_Topics_Delete(iSpecialID,Request.Params["Topic"]))
 				{
 					Common.SetActionResult("0","恭喜您！从专辑中删除主题成功。");
 					strNavigateUrl = "../Personal/specials/topics.aspx?specialid=" + iSpecialID;
@@ -500,7 +505,7 @@ namespace IdeaWall.service
 				int iFileID = (int)Base.toInt((object)Request.Params["FileID"],0);
 				int iMe = (int)UserOD.Current_ID;
 				UserOD mo = new UserOD();
-				if(mo.File_Modify(iFileID,Request.Params["filename"]))
+				if(mo.File_Detail(iFileID).GetInt("UserID") == iMe && mo.File_Modify(iFileID,Request.Params["filename"]))
 				{
 					Common.SetActionResult("0","恭喜您！修改文件名成功。");
 					strNavigateUrl = "../Personal/files/default.aspx";
@@ -530,7 +535,7 @@ namespace IdeaWall.service
 				string strFile = Request.Params["File"];
 				int iMe = (int)UserOD.Current_ID;
 				UserOD mo = new UserOD();
-				if(mo.Files_Delete(strFile))
+				if(mo.Files_Delete(strFile,iMe))
 				{
 					Common.SetActionResult("0","恭喜您！删除选中的文件成功。");
 					strNavigateUrl = "../Personal/files/default.aspx";
