@@ -252,6 +252,10 @@ namespace Ideas
 			bool	ret	=	od.ExecuteResult(SQL);
 			if(ret)
 			{
+				//子分类的路径随之更新
+				SQL	=	"Update DB_SORT Set IDPath=?&Mid(IDPath, ?), NamePath=?&Mid(NamePath, ?) Where IDPath Like ?";
+				od.ExecuteQuery(SQL, parent.GetString("IDPath")+"-"+ID, row.GetString("IDPath").Length+1, parent.GetString("NamePath")+"-"+Name, row.GetString("NamePath").Length+1, row.GetString("IDPath")+"-%");
+				
 				int	mid		=	CurrentManageID();
 				string	ip	=	Common.Ip;
 				Manage_Log_Insert(mid, ip, "修改分类名称“"+OleDB._sf(Name)+"”");
@@ -713,8 +717,8 @@ namespace Ideas
 				output			=	output.Replace("{@Index}", "10" + i);
 				output			=	output.Replace("{@Local}", Common.Local);
 				output			=	output.Replace("{@ID}", ""+table.Rows[i]["ID"]);
-				output			=	output.Replace("{@Nick}", ""+table.Rows[i]["Nick"]);
-				output			=	output.Replace("{@Mood}", ""+table.Rows[i]["Mood"]);
+				output			=	output.Replace("{@Nick}", HttpUtility.HtmlEncode(""+table.Rows[i]["Nick"]));
+				output			=	output.Replace("{@Mood}", HttpUtility.HtmlEncode(""+table.Rows[i]["Mood"]));
 				outbody			+=	output + "\r\n";
 			}
 			Photo.FileWrite(file, outbody);
@@ -892,6 +896,7 @@ namespace Ideas
 			//提取被删除主题的原始回收列表
 			SQL	=	"Select * From DB_TOPIC_MANAGE Where Action=0 And TopicID="+TopicID+"";
 			Record	row	=	od.ExecuteRecord(SQL);
+			if(row.Count==0)	return false;
 			string	mini	=	Base.isNull(row.GetString("Mini")) ? "null" : "'"+OleDB._sf(row.GetString("Mini"))+"'";
 			//恢复主题显示
 			SQL		=	"Update DB_TOPIC Set Content='"+OleDB._sf(row.GetString("Content"))+"', Mini="+mini+" Where ID="+TopicID+"";
@@ -1252,7 +1257,7 @@ namespace Ideas
 		public DataTable Tag_Vouch_Summary(int Length)
 		{
 			string	SQL	;
-			SQL	=	"Select * ";
+			SQL	=	"Select Top "+Length+" * ";
 			SQL	+=	"From DB_TAG ";
 			SQL	+=	"Where Vouch>0 ";
 			return od.ExecuteTable(SQL);

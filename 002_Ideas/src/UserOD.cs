@@ -319,8 +319,8 @@ namespace Ideas
 
                 resStr = resStr.Replace("{@Local}", Common.Local);
                 resStr = resStr.Replace("{@ID}", drUser.Rows[i]["ID"].ToString());
-                resStr = resStr.Replace("{@Nick}", drUser.Rows[i]["Nick"].ToString());
-                resStr = resStr.Replace("{@Mood}", drUser.Rows[i]["Mood"].ToString());
+                resStr = resStr.Replace("{@Nick}", HttpUtility.HtmlEncode(drUser.Rows[i]["Nick"].ToString()));
+                resStr = resStr.Replace("{@Mood}", HttpUtility.HtmlEncode(drUser.Rows[i]["Mood"].ToString()));
                 tmlStr += resStr + "\r\n";
             }
             Photo.FileWrite(savePath, tmlStr);
@@ -626,7 +626,7 @@ namespace Ideas
                 cmdText = cmdText + " And Title Like '%" + OleDB._sf(Key.Replace(" ", "%")) + "%' ";
             }
             cmdText = cmdText + "Order By " + ToOrder(Order);
-            return od.ExecuteDataSet(cmdText, cmdCount, iCuur, 15);
+            return od.ExecuteDataSet(cmdText, cmdCount, iCuur, PageSize);
         }
 
         /// <summary>

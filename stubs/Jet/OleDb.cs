@@ -194,6 +194,8 @@ namespace Jet.OleDb
             Code = Regex.Replace(Code, @"#([^#\u0001]+)#", m => "'" + IsoDate(m.Groups[1].Value) + "'");
             Code = Regex.Replace(Code, @"\bNow\(\)", "datetime('now','localtime')", RegexOptions.IgnoreCase);
             Code = Regex.Replace(Code, @"\bDateValue\(", "date(", RegexOptions.IgnoreCase);
+            Code = Regex.Replace(Code, @"\bMid\(", "substr(", RegexOptions.IgnoreCase);
+            Code = Code.Replace("&", "||");
             Code = Regex.Replace(Code, @"\bDelete\s+\*\s+From\b", "Delete From", RegexOptions.IgnoreCase);
             Code = Regex.Replace(Code, @"(\u0001\d+\u0001)\s*\+|\+(?=\s*\u0001\d+\u0001)", m => m.Groups[1].Success ? m.Groups[1].Value + " ||" : "||");
             Code = MoveTop(Code);

@@ -120,6 +120,24 @@ namespace IdeaWall.Tests
         }
 
         [Fact]
+        public void AMovedAndRenamedSortTakesItsSubSortsAlong()
+        {
+            Browser a = Site.Admin();
+            a.Post(Sorts, "Command", "Entry_Sort", "EntryID", "1", "parentid", "0", "newname", "MoveA", "newremark", "r");
+            string A = Site.Sql("Select ID From DB_SORT Where Name='MoveA'");
+            a.Post(Sorts, "Command", "Entry_Sort", "EntryID", "1", "parentid", A, "newname", "MoveB", "newremark", "r");
+            string B = Site.Sql("Select ID From DB_SORT Where Name='MoveB'");
+            a.Post(Sorts, "Command", "Entry_Sort", "EntryID", "1", "parentid", B, "newname", "MoveC", "newremark", "r");
+            a.Post(Sorts, "Command", "Entry_Sort", "EntryID", "1", "parentid", "0", "newname", "MoveD", "newremark", "r");
+            string C = Site.Sql("Select ID From DB_SORT Where Name='MoveC'"), D = Site.Sql("Select ID From DB_SORT Where Name='MoveD'");
+
+            Assert.Contains("修改分类名称成功", a.Post(Sorts, "Command", "Modify_Sort", "tid", A, "ParentID", D, "newname", "MoveA2", "newremark", "r"));
+            Assert.Equal("-" + D + "-" + A + "-" + B + "-" + C + "|-MoveD-MoveA2-MoveB-MoveC", Site.Sql("Select IDPath, NamePath From DB_SORT Where ID=" + C));
+            Assert.Contains("删除选中的分类成功", a.Get(Sorts + "?Command=Delete_Sort&SortID=" + A + "&ParentID=" + D));
+            Assert.Equal("MoveD", Site.Sql("Select Name From DB_SORT Where Name Like 'Move%'"));
+        }
+
+        [Fact]
         public void GradesAreCreatedRenamedEmptiedIntoAnotherAndDeleted()
         {
             Browser a = Site.Admin();

@@ -76,6 +76,9 @@ namespace IdeaWall.Tests
 
             Assert.Contains("还原回收站主题成功", a.Get(Topics + "?Command=Topic_Unrecycle&topicid=" + Id + "&pageid=1"));
             Assert.Equal("Body of A8Topic|0", Site.Sql("Select Content, (Select Count(*) From DB_TOPIC_MANAGE Where TopicID=" + Id + ") From DB_TOPIC Where ID=" + Id));
+            // restoring again finds no recycle record and leaves the topic as it is
+            Assert.Contains("还原回收站主题失败", a.Get(Topics + "?Command=Topic_Unrecycle&topicid=" + Id + "&pageid=1"));
+            Assert.Equal("Body of A8Topic", Site.Sql("Select Content From DB_TOPIC Where ID=" + Id));
 
             // a second complaint is dismissed: the topic stays as it was
             Send(Site.Member("a8critic2@example.com"), "Command", "Topic_Complaint", "TopicID", Id, "remark", "A8again");
