@@ -35,7 +35,7 @@ namespace Ideas
 			}
 			catch
 			{
-				return string.Empty;
+				throw;
 			}
 		}
 	}
@@ -122,9 +122,10 @@ namespace Ideas
 		public Record ExecuteRecord(string Sql)
 		{
 			OleDbCommand Cmd = new OleDbCommand(Sql,Conn);
+			OleDbDataReader Rs = null;
 			try
 			{
-				OleDbDataReader Rs = Cmd.ExecuteReader();
+				Rs = Cmd.ExecuteReader();
 				Record Records = new Record();
 				if (Rs.Read())
 				{
@@ -133,7 +134,6 @@ namespace Ideas
 						Records.Add(Rs.GetName(i),Rs.GetValue(i));
 					}
 				}
-				Rs.Close();
 				return Records;
 			}
 			catch(Exception Err)
@@ -142,6 +142,7 @@ namespace Ideas
 			}
 			finally
 			{
+				if (Rs != null) Rs.Close();
 				Cmd.Dispose();
 			}
 		}
@@ -281,7 +282,7 @@ namespace Ideas
 			DataQuery.PageCount = Convert.ToInt32(x);
 			DataQuery.PageSize = PageSize;
 			DataQuery.RecordStart = (PageID-1) * PageSize + 1;
-			DataQuery.RecordEnd  = DataQuery.RecordStart+PageSize-1;
+			DataQuery.RecordEnd  = Math.Min(DataQuery.RecordStart+PageSize-1, RecordCount);
 			DataQuery.RecordCount = RecordCount;
 
 			OleDbDataAdapter Rd = new OleDbDataAdapter(Sql,Conn);
@@ -331,11 +332,11 @@ namespace Ideas
 			}
 			return ss;
 		}
-		//构建SQL特殊字符过滤函数
+		//构建SQL字符串中单引号的转义函数
 		public static string _sf(string Value)
 		{
 			if (Base.isNull(Value)) return "";
-			return Regex.Replace(Value,"exec insert |select |delete |'|update |chr\\(|master\\(|mid\\(|truncate\\(|char\\(|declare\\(| or | and \t|;and | backup | nchar |drop table |delete from |net user | net \tlocalgroup |xp_cmdshell|;|<script>|</script>","",RegexOptions.IgnoreCase);
+			return Value.Replace("'", "''");
 		}
 	}
 	public class Record:Hashtable

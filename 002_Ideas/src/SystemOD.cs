@@ -98,7 +98,7 @@ namespace Ideas
 			{
 				string	SQL	;
 				Encrypt	encrypt	=	new Encrypt();
-				SQL	=	"Select * From DB_USER Where Email='"+OleDB._sf(Email)+"' And Password='"+encrypt.EncryptString(OleDB._sf(Password))+"' And PopemID>0";
+				SQL	=	"Select * From DB_USER Where Email='"+OleDB._sf(Email)+"' And Password='"+encrypt.EncryptString(Password)+"' And PopemID>0";
 				Record	rows	=	od.ExecuteRecord(SQL);
 				if(rows.GetInt("ID")>0)
 				{
@@ -125,7 +125,7 @@ namespace Ideas
 			{
 				int	mid		=	CurrentManageID();
 				string	ip	=	Common.Ip;
-				Manage_Log_Insert(mid, ip, "添加新的管理员“"+OleDB._sf(Email)+"”");
+				Manage_Log_Insert(mid, ip, "添加新的管理员“"+Email+"”");
 			}
 			return ret;
 		}
@@ -142,7 +142,7 @@ namespace Ideas
 			{
 				int	mid		=	CurrentManageID();
 				string	ip	=	Common.Ip;
-				Manage_Log_Insert(mid, ip, "删除管理员“"+OleDB._sf(email)+"”");
+				Manage_Log_Insert(mid, ip, "删除管理员“"+email+"”");
 			}
 			return ret;
 		}
@@ -205,13 +205,13 @@ namespace Ideas
 				int	id	=	od.ExecuteInt(SQL);
 				SQL		=	"Update DB_SORT Set ";
 				SQL		+=	"IDPath='"+row.GetString("IDPath")+"-"+id+"', ";
-				SQL		+=	"NamePath='"+row.GetString("NamePath")+"-"+OleDB._sf(Name)+"' ";
+				SQL		+=	"NamePath=? ";
 				SQL		+=	"Where ID="+id+"";
-				od.ExecuteQuery(SQL);
+				od.ExecuteQuery(SQL, row.GetString("NamePath")+"-"+Name);
 				
 				int	mid		=	CurrentManageID();
 				string	ip	=	Common.Ip;
-				Manage_Log_Insert(mid, ip, "创建新的分类“"+OleDB._sf(Name)+"”");
+				Manage_Log_Insert(mid, ip, "创建新的分类“"+Name+"”");
 			}
 			return ret;
 		}
@@ -246,15 +246,15 @@ namespace Ideas
 			SQL	+=	"[Icon]="+img+", ";		
 			SQL	+=	"[ParentID]="+ParentID+", ";
 			SQL	+=	"IDPath='"+parent.GetString("IDPath")+"-"+ID+"', ";
-			SQL	+=	"NamePath='"+parent.GetString("NamePath")+"-"+OleDB._sf(Name)+"' ";
+			SQL	+=	"NamePath=? ";
 			SQL	+=	" Where ID="+ID+" ";
 			
-			bool	ret	=	od.ExecuteResult(SQL);
+			bool	ret	=	od.ExecuteQuery(SQL, parent.GetString("NamePath")+"-"+Name)>0;
 			if(ret)
 			{
 				int	mid		=	CurrentManageID();
 				string	ip	=	Common.Ip;
-				Manage_Log_Insert(mid, ip, "修改分类名称“"+OleDB._sf(Name)+"”");
+				Manage_Log_Insert(mid, ip, "修改分类名称“"+Name+"”");
 			}
 			return ret;
 		}
@@ -430,7 +430,7 @@ namespace Ideas
 			{
 				int	mid		=	CurrentManageID();
 				string	ip	=	Common.Ip;
-				Manage_Log_Insert(mid, ip, "添加新分组“"+OleDB._sf(Name)+"”");
+				Manage_Log_Insert(mid, ip, "添加新分组“"+Name+"”");
 			}
 			return ret;
 		}
@@ -463,7 +463,7 @@ namespace Ideas
 			{
 				int	mid		=	CurrentManageID();
 				string	ip	=	Common.Ip;
-				Manage_Log_Insert(mid, ip, "修改分组信息“"+OleDB._sf(Name)+"”");
+				Manage_Log_Insert(mid, ip, "修改分组信息“"+Name+"”");
 			}
 			return ret;
 		}
@@ -505,7 +505,7 @@ namespace Ideas
 			{
 				int	mid		=	CurrentManageID();
 				string	ip	=	Common.Ip;
-				Manage_Log_Insert(mid, ip, "转移分组全部用户，从“"+OleDB._sf(sg)+"”到“"+OleDB._sf(tg)+"”");
+				Manage_Log_Insert(mid, ip, "转移分组全部用户，从“"+sg+"”到“"+tg+"”");
 			}
 			return ret;
 		}
@@ -563,7 +563,7 @@ namespace Ideas
 			{
 				int	mid		=	CurrentManageID();
 				string	ip	=	Common.Ip;
-				Manage_Log_Insert(mid, ip, "向“"+OleDB._sf(Email)+"”发送邀请函");
+				Manage_Log_Insert(mid, ip, "向“"+Email+"”发送邀请函");
 				return code.ToString();
 			}
 			return null;
@@ -618,7 +618,7 @@ namespace Ideas
 				
 				int	mid		=	CurrentManageID();
 				string	ip	=	Common.Ip;
-				Manage_Log_Insert(mid, ip, "修改用户信息“"+OleDB._sf(Email)+"”");
+				Manage_Log_Insert(mid, ip, "修改用户信息“"+Email+"”");
 			}
 			return ret;
 		}
@@ -1281,15 +1281,15 @@ namespace Ideas
 		{
 			string	SQL_Count	;
 			string	SQL			;
-			SQL_Count	=	"Select Count(*) From DB_MANAGE_LOG Where Date>#"+FDate+"# And Date<#"+TDate+"# ";
-			SQL			=	"Select L.*, U.Email, U.Nick From DB_MANAGE_LOG L Left Join DB_USER U On L.ManagerID=U.ID Where L.Date>#"+FDate+"# And L.Date<#"+TDate+"# ";
+			SQL_Count	=	"Select Count(*) From DB_MANAGE_LOG Where Date>? And Date<? ";
+			SQL			=	"Select L.*, U.Email, U.Nick From DB_MANAGE_LOG L Left Join DB_USER U On L.ManagerID=U.ID Where L.Date>? And L.Date<? ";
 			if(ManagerID!=0)
 			{
 				SQL_Count	=	SQL_Count	+	" And ManagerID="+ManagerID+" ";
 				SQL			=	SQL			+	" And L.ManagerID="+ManagerID+" ";
 			}
 			SQL		=	SQL	+	" Order By L.Date Desc";
-			return od.ExecuteDataSet(SQL, SQL_Count, PageID, 24);
+			return od.ExecuteDataSet(SQL, SQL_Count, PageID, 24, Base.toDateTime(FDate, DateTime.Now), Base.toDateTime(TDate, DateTime.Now));
 		}
 	}
 }

@@ -134,7 +134,7 @@ namespace Ideas
         {
             Encrypt en = new Encrypt();
             string cmdText = "Update DB_USER Set [Last]=Now() Where Email='" + OleDB._sf(Email) + "'" +
-                " And Password='" + en.EncryptString(OleDB._sf(Password)) + "'";
+                " And Password='" + en.EncryptString(Password) + "'";
             return od.ExecuteResult(cmdText);
         }
 
@@ -151,7 +151,7 @@ namespace Ideas
         public bool User_Modify_Base(int UserID, string Nick, string Sex, string Birthday, string Mood, HttpPostedFile ImageFile)
         {
             string sql = "Select Header From DB_USER Where ID=" + UserID + "";
-            string dt2 = Base.isNull(Birthday) ? "null" : "#" + Birthday + "#";
+            object dt2 = Base.isNull(Birthday) ? (object)DBNull.Value : Base.toDateTime(Birthday, DateTime.Now);
             string losthead = Base.toString(od.ExecuteScalar(sql), "");
             if (ImageFile != null && !Base.isNull(ImageFile.FileName))
             {
@@ -167,9 +167,9 @@ namespace Ideas
             sql += "\t\t[Sex]=" + Base.toInt(Sex, 0) + ", ";
             sql += "\t\t[Mood]='" + OleDB._sf(Mood) + "', ";
             sql += "\t\t[Header]='" + OleDB._sf(losthead) + "', ";
-            sql += "\t\t[Birthday]=" + dt2 + "  ";
+            sql += "\t\t[Birthday]=?  ";
             sql += "Where ID=" + UserID + "";
-            if (od.ExecuteQuery(sql) > 0)
+            if (od.ExecuteQuery(sql, dt2) > 0)
             {
                 Common.SetSessionItem("Nick", Nick);
                 Common.SetSessionItem("Sex", Sex);
@@ -191,7 +191,7 @@ namespace Ideas
         public bool User_Modify_Safe(int UserID, string Password)
         {
             Encrypt en = new Encrypt();
-            string ePas = en.EncryptString(OleDB._sf(Password));
+            string ePas = en.EncryptString(Password);
             string cmdText = "Update DB_USER Set [Password]='" + ePas + "' Where ID=" + UserID + "";
             return od.ExecuteResult(cmdText);
         }
@@ -231,14 +231,14 @@ namespace Ideas
             string cmdText;
             string dt1 = OleDB._sf(Email);
             string dt2 = User_Email_To_Nick(Email);
-            string dt3 = en.EncryptString(OleDB._sf(Password));
+            string dt3 = en.EncryptString(Password);
             string dt4 = OleDB._sf(Nick);
-            string dt5 = Base.isNull(Birthday) ? "null" : "#" + Birthday + "#";
+            object dt5 = Base.isNull(Birthday) ? (object)DBNull.Value : Base.toDateTime(Birthday, DateTime.Now);
             if (Base.toBool(Base.GetConfig("onlyInvite"), false))
-                cmdText = "Update DB_USER Set [Password]='" + dt3 + "', [Member]='" + dt2 + "', [Nick]='" + dt4 + "', [Sex]=" + Sex + ", [Birthday]=" + dt5 + " Where Email='" + dt1 + "'";
+                cmdText = "Update DB_USER Set [Password]='" + dt3 + "', [Member]='" + dt2 + "', [Nick]='" + dt4 + "', [Sex]=" + Sex + ", [Birthday]=? Where Email='" + dt1 + "'";
             else
-                cmdText = "Insert Into DB_USER ([Email], [Password], [Member], [Nick], [Sex], [Birthday]) Values('" + dt1 + "', '" + dt3 + "','" + dt2 + "','" + dt4 + "'," + Sex + "," + dt5 + ")";
-            if (od.ExecuteResult(cmdText))
+                cmdText = "Insert Into DB_USER ([Email], [Password], [Member], [Nick], [Sex], [Birthday]) Values('" + dt1 + "', '" + dt3 + "','" + dt2 + "','" + dt4 + "'," + Sex + ",?)";
+            if (od.ExecuteQuery(cmdText, dt5) > 0)
             {
                 //刷新留言
                 Usernews_Response();

@@ -120,6 +120,20 @@ namespace IdeaWall.Tests
         }
 
         [Fact]
+        public void AnApostropheInSortNamesIsKeptInTheirPathsAndTheLog()
+        {
+            Browser a = Site.Admin();
+            a.Post(Sorts, "Command", "Entry_Sort", "EntryID", "1", "parentid", "0", "newname", "Tom's sorts", "newremark", "r");
+            string Top = Site.Sql("Select ID From DB_SORT Where Name='Tom''s sorts'");
+            Assert.Contains("创建新的分类成功", a.Post(Sorts, "Command", "Entry_Sort", "EntryID", "1", "parentid", Top, "newname", "Tom's kid", "newremark", "r"));
+            string Sub = Site.Sql("Select ID From DB_SORT Where Name='Tom''s kid'");
+            Assert.Equal("-Tom's sorts-Tom's kid", Site.Sql("Select NamePath From DB_SORT Where ID=" + Sub));
+            Assert.Contains("修改分类名称成功", a.Post(Sorts, "Command", "Modify_Sort", "tid", Sub, "ParentID", Top, "newname", "Ann's kid", "newremark", "r2"));
+            Assert.Equal("Ann's kid|-Tom's sorts-Ann's kid", Site.Sql("Select Name, NamePath From DB_SORT Where ID=" + Sub));
+            Assert.Equal("修改分类名称“Ann's kid”", Site.Sql("Select Log From DB_MANAGE_LOG Where Log Like '%Ann%'"));
+        }
+
+        [Fact]
         public void GradesAreCreatedRenamedEmptiedIntoAnotherAndDeleted()
         {
             Browser a = Site.Admin();

@@ -23,6 +23,9 @@ namespace IdeaWall.Tests
             Assert.Equal("0", b.Get("/service/user_action.aspx?Command=User_Exists&email=join1@example.com"));
             Assert.Contains("电子信箱已被注册", b.Post("/member/save.aspx?Result=Invite_Join", "email", "join1@example.com", "password", "x1", "nick", "Again", "sex", "0", "birthday", ""));
             Assert.Equal("1", Site.Sql("Select Count(*) From DB_USER Where Email='join1@example.com'"));
+
+            b.Post("/member/save.aspx?Result=Invite_Join", "email", "join2@example.com", "password", "abc123", "nick", "Jo's", "sex", "0", "birthday", "1992-03-04");
+            Assert.Equal("Jo's|1992-03-04", Site.Sql("Select Nick, date(Birthday) From DB_USER Where Email='join2@example.com'"));
         }
 
         [Fact]
@@ -59,6 +62,10 @@ namespace IdeaWall.Tests
             Assert.Contains("找回丢失的密码成功", b.Post("/member/send.aspx", "email", "forget1@example.com"));
             Assert.Contains("To: <forget1@example.com>", Site.Mails);
             Assert.Contains("Secret11", Site.Mails);
+
+            Site.Member("forget2@example.com", "It's22");
+            b.Post("/member/send.aspx", "email", "forget2@example.com");
+            Assert.Contains("It&#39;s22", Site.Mails);
         }
     }
 

@@ -99,6 +99,10 @@ namespace IdeaWall.Tests
             Assert.Contains("删除用户头像图片成功", a.Get("/service/personal_action.aspx?Command=User_Header_Delete"));
             Assert.False(File.Exists(Pic));
             Assert.Equal("None", Site.Sql("Select Header From DB_USER Where Email='info1@example.com'"));
+
+            // an apostrophe is kept; the birthday as the form shows it
+            a.Post("/service/personal_action.aspx", "Command", "Modify_Info", "nick", "Info's", "sex", "0", "birthday", "07/10/1988", "mood", "it's rainy");
+            Assert.Equal("Info's|1988-07-10|it's rainy", Site.Sql("Select Nick, date(Birthday), Mood From DB_USER Where Email='info1@example.com'"));
         }
 
         [Fact]

@@ -99,7 +99,7 @@ public class Personal_Action : System.Web.UI.Page
 		Ideas.UserOD userOD=new UserOD();
 		Ideas.Record rd=userOD.User_Detail_By_ID(UserOD.Current_ID);
 
-		if(rd.GetString("Password")==d.EncryptString(OleDB._sf(this.Request.Params["oldpass"])))
+		if(rd.GetString("Password")==d.EncryptString(this.Request.Params["oldpass"]))
 		{
 			if(userOD.User_Modify_Safe(UserOD.Current_ID,this.Request.Params["password"]))
 			{
