@@ -25,6 +25,10 @@ namespace IdeaWall.Tests
             Assert.StartsWith("/manage/login.aspx?prevurl=", b.Location, NoCase);
             b.Get("/manage/default.aspx");
             Assert.StartsWith("/manage/login.aspx?prevurl=", b.Location, NoCase);
+            // the captcha draws on its whole alphabet, the last character ('0') too
+            string Codes = "";
+            for (int i = 0; i < 150; i++) { b.Get("/manage/validate.aspx"); Codes += b.Get("/manage/captcha.aspx").Trim(); }
+            Assert.Contains("0", Codes);
 
             b.Get("/manage/validate.aspx");
             string Code = b.Get("/manage/captcha.aspx").Trim();
@@ -79,6 +83,27 @@ namespace IdeaWall.Tests
             Assert.Contains("删除选中的管理员成功", a.Get(Manager + "?Command=Delete_Manager&ManagerID=" + Id));
             Assert.DoesNotContain("mgr1@example.com", a.Get("/manage/configs/manager.aspx"));
             Assert.StartsWith("/manage/login.aspx", Site.Admin("mgr1@example.com", "abc123").Location, NoCase);
+        }
+
+        [Fact]
+        public void GuestsAndMembersCannotChangeGradesSortsOrManagers()
+        {
+            Site.Sql("Insert Into DB_GRADE (Name) Values ('KeptGrade')");
+            string Grade = Site.Sql("Select ID From DB_GRADE Where Name='KeptGrade'");
+            Site.Member("keptmgr@example.com");
+            Site.Sql("Update DB_USER Set PopemID=1 Where Email='keptmgr@example.com'");
+            string Mgr = Site.Sql("Select ID From DB_USER Where Email='keptmgr@example.com'");
+            foreach (Browser b in new[] { Site.Browser(), Site.Member("notmgr@example.com") })
+            {
+                b.Get(Grades + "?Command=Delete_Grade&GradeID=" + Grade);
+                Assert.StartsWith("/manage/login.aspx", b.Location, NoCase);
+                b.Post(Sorts, "Command", "Entry_Sort", "EntryID", "1", "parentid", "0", "newname", "GuestSort", "newremark", "r");
+                Assert.StartsWith("/manage/login.aspx", b.Location, NoCase);
+                b.Get(Manager + "?Command=Delete_Manager&ManagerID=" + Mgr);
+                Assert.Contains("不具备修改配置的权限", b.Post(Manager, "Command", "Entry_Manager", "EntryID", "1", "manusername", "notmgr@example.com", "manuserpopem", "2"));
+            }
+            Assert.Equal("1|0|1|0", Site.Sql("Select (Select Count(*) From DB_GRADE Where ID=" + Grade + "), (Select Count(*) From DB_SORT Where Name='GuestSort'), "
+                + "(Select PopemID From DB_USER Where ID=" + Mgr + "), (Select PopemID From DB_USER Where Email='notmgr@example.com')"));
         }
 
         [Fact]
@@ -161,6 +186,10 @@ namespace IdeaWall.Tests
             Assert.Contains("返回首行首列值为：1。", a.Post(Tool, "Command", "Sql_Scalar", "tSQL", "Select Count(*) From DB_GRADE Where Name='LogGradeX'"));
             Assert.Contains("被影响行数为：1行", a.Post(Tool, "Command", "Sql_None", "tSQL", "Update DB_GRADE Set Remark='tool' Where Name='LogGradeX'"));
             Assert.Equal("tool", Site.Sql("Select Remark From DB_GRADE Where Name='LogGradeX'"));
+            // a value with a quote and a line break, and an error with backslashes, stay whole in the script's string
+            Site.Sql("Update DB_GRADE Set Remark='it''s' || char(10) || 'fine' Where Name='LogGradeX'");
+            Assert.Matches(@"window.alert\('执行 T-SQL 语句成功，返回首行首列值为：it(\\u0027|\\')s\\nfine。'\);", a.Post(Tool, "Command", "Sql_Scalar", "tSQL", "Select Remark From DB_GRADE Where Name='LogGradeX'"));
+            Assert.Contains(@"no such table: C:\\temp\\new", a.Post(Tool, "Command", "Sql_Query", "tSQL", @"Select * From [C:\temp\new]"));
             // the error stays on one line of the script's string
             Assert.Matches("window.alert\\('执行 T-SQL 语句失败[^\n]*syntax error[^\n]*'\\);", a.Post(Tool, "Command", "Sql_Query", "tSQL", "Selec nothing"));
         }

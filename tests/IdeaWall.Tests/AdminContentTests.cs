@@ -59,6 +59,17 @@ namespace IdeaWall.Tests
         }
 
         [Fact]
+        public void MarkupInANicknameOrTitleShowsAsText()
+        {
+            string Id = Post("A7Markup"), User = Site.Sql("Select UserID From DB_TOPIC Where ID=" + Id);
+            Site.Sql("Update DB_USER Set Nick='<b>A7Nick</b>' Where ID=" + User + "; Update DB_TOPIC Set Title='<b>A7Title</b>' Where ID=" + Id);
+            Browser a = Site.Admin();
+            Assert.Contains("用户“&lt;b&gt;A7Nick&lt;/b&gt;”", a.Get("/manage/topics/default.aspx?userid=" + User));
+            Assert.Contains("用户“&lt;b&gt;A7Nick&lt;/b&gt;”", a.Get("/manage/topics/files.aspx?userid=" + User));
+            Assert.Contains("修改主题：&lt;b&gt;A7Title&lt;/b&gt;", a.Get("/manage/topics/topic_modify.aspx?topicid=" + Id));
+        }
+
+        [Fact]
         public void ComplaintsAreRecycledOrDismissedAndTheBinRestoresOrRemoves()
         {
             string Id = Post("A8Topic");

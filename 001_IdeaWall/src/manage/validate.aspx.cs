@@ -22,14 +22,17 @@ namespace IdeaWall.manage {
                 string str = "";
                 byte[] randomBytes = new byte[4];
                 using (RNGCryptoServiceProvider num = new RNGCryptoServiceProvider()) num.GetBytes(randomBytes);
-                for (int i = 0; i < 4; i++) str += content[randomBytes[i] % (content.Length - 1)];
+                for (int i = 0; i < 4; i++) str += content[randomBytes[i] % content.Length];
                 Session["ValidateCode"] = str;
                 if (Session["ValidateCode"].ToString() != "") {
                     Bitmap bitmap = new Bitmap(60, 21);
                     Graphics graphics = Graphics.FromImage(bitmap);
-                    graphics.FillRectangle(new SolidBrush(Color.White), 0, 0, bitmap.Width, bitmap.Height);
-                    graphics.DrawString(Session["ValidateCode"].ToString(), new Font("宋体", 16), new SolidBrush(Color.Red), 0, 0);
+                    SolidBrush white = new SolidBrush(Color.White), red = new SolidBrush(Color.Red);
+                    Font font = new Font("宋体", 16);
+                    graphics.FillRectangle(white, 0, 0, bitmap.Width, bitmap.Height);
+                    graphics.DrawString(Session["ValidateCode"].ToString(), font, red, 0, 0);
                     bitmap.Save(Response.OutputStream, ImageFormat.Jpeg);
+                    font.Dispose(); red.Dispose(); white.Dispose(); graphics.Dispose(); bitmap.Dispose();
                 }
             }
         }

@@ -58,14 +58,14 @@ namespace IdeaWall.manage.configs
 						}
 						catch(Exception f)
 						{
-							String wError = "执行 T-SQL 语句失败，原因如下" + "\\n    错误信息："
-								+ f.Message + "\\n    错误来源："
-								+ f.Source + "\\n    错误函数："
-								+ f.TargetSite + "\\n    错误实例："
+							String wError = "执行 T-SQL 语句失败，原因如下" + "\n    错误信息："
+								+ f.Message + "\n    错误来源："
+								+ f.Source + "\n    错误函数："
+								+ f.TargetSite + "\n    错误实例："
 								+ f.InnerException + "";
 
 							Response.Write("<script language=javascript> \n");
-							Response.Write("window.alert('" + wError.Replace("'", "＂") + "'); \n");
+							Response.Write("window.alert('" + HttpUtility.JavaScriptStringEncode(wError.Replace("'", "＂")) + "'); \n");
 							Response.Write("</script> \n");
 						}
 						finally
@@ -87,19 +87,19 @@ namespace IdeaWall.manage.configs
 							fDB.ExecuteResult(fSQL);
 
 							Response.Write("<script language=javascript> \n");
-							Response.Write("window.alert('执行 T-SQL 语句成功，返回首行首列值为：" + fScalar + "。'); \n");
+							Response.Write("window.alert('执行 T-SQL 语句成功，返回首行首列值为：" + HttpUtility.JavaScriptStringEncode(fScalar + "") + "。'); \n");
 							Response.Write("</script>");
 						}
 						catch(Exception f)
 						{
-							String wError = "执行 T-SQL 语句失败，原因如下" + "\\n    错误信息："
-								+ f.Message + "\\n    错误来源："
-								+ f.Source + "\\n    错误函数："
-								+ f.TargetSite + "\\n    错误实例："
+							String wError = "执行 T-SQL 语句失败，原因如下" + "\n    错误信息："
+								+ f.Message + "\n    错误来源："
+								+ f.Source + "\n    错误函数："
+								+ f.TargetSite + "\n    错误实例："
 								+ f.InnerException + "";
 
 							Response.Write("<script language=javascript> \n");
-							Response.Write("window.alert('" + wError.Replace("'", "＂") + "'); \n");
+							Response.Write("window.alert('" + HttpUtility.JavaScriptStringEncode(wError.Replace("'", "＂")) + "'); \n");
 							Response.Write("</script> \n");
 						}
 						finally
@@ -125,14 +125,14 @@ namespace IdeaWall.manage.configs
 						}
 						catch(Exception f)
 						{
-							String wError = "执行 T-SQL 语句失败，原因如下" + "\\n    错误信息："
-								+ f.Message + "\\n    错误来源："
-								+ f.Source + "\\n    错误函数："
-								+ f.TargetSite + "\\n    错误实例："
+							String wError = "执行 T-SQL 语句失败，原因如下" + "\n    错误信息："
+								+ f.Message + "\n    错误来源："
+								+ f.Source + "\n    错误函数："
+								+ f.TargetSite + "\n    错误实例："
 								+ f.InnerException + "";
 
 							Response.Write("<script language=javascript> \n");
-							Response.Write("window.alert('" + wError.Replace("'", "＂") + "'); \n");
+							Response.Write("window.alert('" + HttpUtility.JavaScriptStringEncode(wError.Replace("'", "＂")) + "'); \n");
 							Response.Write("</script> \n");
 						}
 						finally

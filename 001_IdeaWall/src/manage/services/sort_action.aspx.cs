@@ -22,6 +22,14 @@ namespace IdeaWall.manage.services
 			Response.Expires = 0;
 			Response.CacheControl = "no-cache";
 
+			int fPopem = Base.toInt(Common.GetSessionItem("PopemID", "0"), 0);
+			if( fPopem < 2 )	// 超级管理员权限
+			{
+				Common.SetActionResult("1", "对不起！您不具备修改配置的权限。");
+				Response.Redirect("../Login.aspx");
+				return;
+			}
+
 			switch( Request.Params["Command"] )
 			{
 				case "Entry_Sort":

@@ -47,6 +47,8 @@ namespace IdeaWall.manage.topics
 			orderby.Value = torder ;
 
 			SystemOD sys = new SystemOD();
+			try
+			{
 			if(sid > 0)
 			{
 				Record r = sys.Sort_Detail(sid) ;
@@ -65,7 +67,7 @@ namespace IdeaWall.manage.topics
 			{
 				Record r = sys.User_Detail(uid) ;
 				userid.Value = uid.ToString() ;
-				sNick.Text = "用户“" + r.GetString("Nick") + "”：" ;
+				sNick.Text = "用户“" + Server.HtmlEncode(r.GetString("Nick")) + "”：" ;
 			}
 
 			DataQuery dq = sys.Topic_Summary(skey ,sid ,gid ,uid ,15 ,torder);
@@ -75,7 +77,11 @@ namespace IdeaWall.manage.topics
 			lStat.InnerHtml = "共有 " + dq.RecordCount + " 个主题" ;
 			lPage.InnerHtml = OleDB._op(dq.Pages) ;
 			
+			}
+			finally
+			{
 			sys.Dispose() ;
+			}
 		}
 
 		#region Web 窗体设计器生成的代码

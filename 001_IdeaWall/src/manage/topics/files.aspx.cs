@@ -37,12 +37,14 @@ namespace IdeaWall.manage.topics
 			orderby.Value = torder ;
 
 			SystemOD sys = new SystemOD();
+			try
+			{
 
 			if(uid > 0)
 			{
 				Record r = sys.User_Detail(uid) ;
 				userid.Value = uid.ToString() ;
-				sNick.Text = "用户“" + r.GetString("Nick") + "”：" ;
+				sNick.Text = "用户“" + Server.HtmlEncode(r.GetString("Nick")) + "”：" ;
 			}
 
 			DataQuery dq = sys.File_Summary(skey ,uid ,15 , torder);
@@ -52,7 +54,11 @@ namespace IdeaWall.manage.topics
 			lStat.InnerHtml = "共有 " + dq.RecordCount + " 个文件" ;
 			lPage.InnerHtml = OleDB._op(dq.Pages) ;
 			
+			}
+			finally
+			{
 			sys.Dispose() ;
+			}
 		}
 
 		#region Web 窗体设计器生成的代码

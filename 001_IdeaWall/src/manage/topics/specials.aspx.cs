@@ -33,6 +33,7 @@ namespace IdeaWall.manage.topics {
             orderby.Value = orderBy;
 
             Ideas.SystemOD sys_od = new Ideas.SystemOD();
+            try {
 
             // 获得专辑列表
             if (userID > 0) {
@@ -47,7 +48,9 @@ namespace IdeaWall.manage.topics {
             lStat.InnerHtml = "共有 " + query.RecordCount + " 个专辑";
             lPage.InnerHtml = Ideas.OleDB._op(query.Pages);
 
+            } finally {
             sys_od.Dispose();
+            }
         }
 
         #region Web Form Designer generated code

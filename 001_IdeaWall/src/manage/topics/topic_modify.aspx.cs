@@ -40,9 +40,10 @@ namespace IdeaWall.manage.topics {
             topicid.Value = Request.Params["topicid"];
 
             Ideas.SystemOD sys_od = new Ideas.SystemOD();
+            try {
 
             Ideas.Record detail = sys_od.Topic_Detail(topicID);
-            htitle.Text = detail.GetString("Title");
+            htitle.Text = HttpUtility.HtmlEncode(detail.GetString("Title"));
             ttitle.Value = detail.GetString("Title");
             tblod.Checked = detail.GetInt("Blod", 0) == 1;
             tcolor.Value = detail.GetString("Color");
@@ -59,7 +60,9 @@ namespace IdeaWall.manage.topics {
             tsortid.Items.Insert(0, new ListItem("--选择主题分类--", ""));
             tsortid.Value = detail.GetString("SortID");
 
+            } finally {
             sys_od.Dispose();
+            }
         }
 
         private DataTable FormatSorts(DataTable dtSorts) {
