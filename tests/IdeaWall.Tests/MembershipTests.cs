@@ -83,7 +83,11 @@ namespace IdeaWall.Tests
             Site.Sql("Insert Into DB_USER (Email, Code) Values ('invited@example.com', 'c0de')");
             Assert.Equal("0", b.Get("/service/user_action.aspx?Command=Invite_Exists&email=invited@example.com&code=c0de"));
             Assert.Contains("readonly", b.Get("/member/join.aspx?email=invited@example.com&code=c0de").ToLower());
-            Assert.Contains("新用户注册成功", b.Post("/member/save.aspx?Result=Invite_Join", "email", "invited@example.com", "password", "abc123", "nick", "Invited", "sex", "0", "birthday", "1990-01-01"));
+            Assert.Contains("邀请函无效", b.Post("/member/save.aspx?Result=Invite_Join", "email", "invited@example.com", "password", "abc123", "nick", "NoCode", "sex", "0", "birthday", "1990-01-01"));
+            Assert.Equal("None", Site.Sql("Select Member From DB_USER Where Email='invited@example.com'"));
+            Assert.Contains("新用户注册成功", b.Post("/member/save.aspx?Result=Invite_Join", "Code", "c0de", "email", "invited@example.com", "password", "abc123", "nick", "Invited", "sex", "0", "birthday", "1990-01-01"));
+            Assert.Contains("已经被使用", b.Post("/member/save.aspx?Result=Invite_Join", "Code", "c0de", "email", "invited@example.com", "password", "other1", "nick", "Again", "sex", "0", "birthday", ""));
+            Assert.Equal("Invited", Site.Sql("Select Nick From DB_USER Where Email='invited@example.com'"));
 
             b.Get("/member/join.aspx?email=invited@example.com&code=c0de");
             Assert.Equal("/member/save.aspx?Result=Invite_Validate", b.Location);

@@ -102,6 +102,18 @@ namespace IdeaWall.Tests
         }
 
         [Fact]
+        public void NickAndMoodWithMarkupShowAsText()
+        {
+            Browser a = Site.Member("info2@example.com", "abc123", "Info<b>Two");
+            Assert.Matches("UIHeader_lPerson\">\\s*Info&lt;b&gt;Two", a.Get("/default.aspx"));
+            a.Post("/service/personal_action.aspx", new MultipartFormDataContent { { new StringContent("Modify_Info"), "Command" }, { new StringContent("Info<b>Two"), "nick" }, { new StringContent("0"), "sex" }, { new StringContent("1988-07-09"), "birthday" }, { new StringContent("<i>sunny</i>"), "mood" } });
+            string Page = a.Get("/personal/infos/base.aspx");
+            Assert.Contains("<h3>Info&lt;b&gt;Two</h3>", Page);
+            Assert.Contains("昵称 Info&lt;b&gt;Two，", Page);
+            Assert.Contains("心情 &lt;i&gt;sunny&lt;/i&gt;", Page);
+        }
+
+        [Fact]
         public void PasswordChangeNeedsTheOldPassword()
         {
             Browser a = Site.Member("safe1@example.com", "abc123", "SafeOne");
@@ -223,6 +235,24 @@ namespace IdeaWall.Tests
             Assert.Contains("删除选中的文件成功", a.Post("/service/topics_action.aspx", "Command", "Files_Delete", "File", Ids));
             foreach (string f in Disk) Assert.False(File.Exists(Path.Combine(Site.Root, f.TrimStart('/'))), f);
         }
+
+        [Fact]
+        public void UploadedNameWithMarkupAndAFileWithoutExtensionAreNoPictures()
+        {
+            Browser a = Site.Member("file2@example.com", "abc123", "FileTwo");
+            string User = Id("DB_USER", "Email='file2@example.com'");
+            var Form = new MultipartFormDataContent { { new StringContent("Upload_File"), "_Upload_Command" }, { new StringContent(User), "_Upload_UserID" } };
+            foreach (var f in new[] { ("file1", "a<b>.txt"), ("file2", "README") })
+            {
+                Form.Add(new StringContent(f.Item1), f.Item1);
+                Form.Add(new ByteArrayContent(Encoding.UTF8.GetBytes("some text")), f.Item1, f.Item2);
+                Form.Add(new StringContent(f.Item2), f.Item1 + "_name");
+            }
+            string Page = a.Post("/personal/files/my_frame.aspx", Form);
+            Assert.Equal(2, Regex.Matches(Page, "上传成功").Count);
+            Assert.Contains("a&lt;b&gt;.txt", Page);
+            Assert.Equal("None\nNone", Site.Sql("Select Mini From DB_USER_FILE Where UserID=" + User));
+        }
     }
 
     public class PersonalInviteTests : IClassFixture<InviteOnlySite>
@@ -247,7 +277,9 @@ namespace IdeaWall.Tests
         public void InvitationMailsAJoinLinkThatRegistersAndReportsRegisteredAddresses()
         {
             Site.Sql("Insert Into DB_USER (Email, Code) Values ('host1@example.com', 'h0st')");
-            Browser a = Site.Member("host1@example.com", "abc123", "HostOne");
+            Browser a = Site.Browser(); // an invited member joins with the code that the join form posts
+            a.Post("/member/save.aspx?Result=Invite_Join", "Code", "h0st", "email", "host1@example.com", "password", "abc123", "nick", "HostOne", "sex", "0", "birthday", "1990-05-06");
+            a.Post("/service/user_action.aspx", "Command", "User_Logon", "email", "host1@example.com", "password", "abc123");
             Assert.Contains("name=\"email\"", a.Get("/personal/invites/invite.aspx"));
             string Sent = a.Post("/service/personal_action.aspx", "Command", "Invite_Send", "email", "friend1@example.com; host1@example.com", "title", "Come along", "content", "Join me");
             Assert.Contains("friend1@example.com 发送成功", Sent);

@@ -69,6 +69,7 @@ namespace IdeaWall.Tests
             Assert.Equal(Site.Sql("Select Count(*) From DB_TOPIC Where ParentID=0 And JLogin=0 And date(PDate)=date('now','localtime')"
                 + " And SortID In (Select ID From DB_SORT Where ReadPopem=0)"), m.Groups[1].Value);
             Assert.Contains(Title, g.Get("/topics/date," + Today + ".aspx?orderby=PDate+Desc"));
+            Assert.Contains("<b>" + DateTime.Now.Year + " 年</b>", g.Get("/topics/calendar.aspx?l_month=13"));
         }
 
         [Fact]

@@ -59,7 +59,7 @@ namespace IdeaWall.controls {
 				
 				lPerson.Visible=true;
 				lMember.Visible=false;
-				pNick.Text=Common.GetSessionItem("Nick");
+				pNick.Text=Server.HtmlEncode(Common.GetSessionItem("Nick"));
 				hManage.Visible=(d>0);
                 // An unread count above 0 is shown in red and bold; 3 gives 收件箱(3) in red. A count
                 // of 0 is plain.

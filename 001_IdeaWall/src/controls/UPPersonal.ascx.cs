@@ -77,9 +77,9 @@ namespace IdeaWall.controls {
                 // is used when the record has no Header.
                 string hd = Common.Local + "/images/noheader_" + r.GetInt("Sex") + ".gif";
 
-                hNick.Text = r.GetString("Nick");
+                hNick.Text = Server.HtmlEncode(r.GetString("Nick"));
 
-                pNick.Text = r.GetString("Nick");
+                pNick.Text = Server.HtmlEncode(r.GetString("Nick"));
                 // Sex 0 shows 男士; every other value shows 女士.
                 pSex.Text = r.GetInt("Sex") == 0 ? "男士" : "女士";
                 // Age is current year minus birth year, ignoring month and day. It stays the same
@@ -89,7 +89,7 @@ namespace IdeaWall.controls {
                 pGradeTopics.NavigateUrl = "~/Topics/Grade," + r.GetInt("GradeID") + ".aspx";
                 pPopem.Text = p == 0 ? "普通用户" : p == 1 ? "普通管理员" : "系统管理员";
                 pLast.Text = r.GetString("Last");
-                pMood.Text = r.GetString("Mood");
+                pMood.Text = Server.HtmlEncode(r.GetString("Mood"));
                 pTCount.Text = r.GetString("TCount");
                 pRCount.Text = r.GetString("RCount");
                 pHeader.Src = r.GetString("Header", hd);

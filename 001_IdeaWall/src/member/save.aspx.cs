@@ -37,6 +37,10 @@ namespace IdeaWall.member
                     if ((!OnlyInvite) && user_od.User_Email_Exists(Request.Params["email"])) {
                         l_error.Text = "对不起！新用户注册失败，您使用的电子信箱已被注册。";
                         p_error.Visible = true;
+                    } else if (OnlyInvite && !user_od.User_Invite_Validate(Request.Params["email"], Request.Params["code"])) {
+                        bool invite_exists = user_od.User_Invite_Exists(Request.Params["email"], Request.Params["code"]);
+                        user_od.Dispose();
+                        Response.Redirect("save.aspx?Result=" + (invite_exists ? "Invite_Validate" : "Invite_Null"));
                     } else if (user_od.User_Join(Request.Params["email"], Request.Params["password"], Request.Params["nick"], Ideas.Base.toInt(Request.Params["sex"], 0), Request.Params["birthday"])) {
                         l_success.Text = "恭喜您！新用户注册成功，您的用户名为：<font color='#000000'>" + HttpUtility.HtmlEncode(Request.Params["email"]) + "</font> 昵称为：<font color='#000000'>" + HttpUtility.HtmlEncode(Request.Params["nick"]) + "</font>";
                         p_success.Visible = true;

@@ -34,11 +34,17 @@ namespace IdeaWall.personal
 			
 			// 页面信息输出
 			UserOD	OD			= new UserOD();
+			try
+			{
 			WI.Output_Repeater(	rTopics, 
 				OD.Reply_Summary(_searchkey, UserOD.Current_ID, _orderby, 15),
 				dqStat,
 				dqPage);
+			}
+			finally
+			{
 			OD.Dispose();
+			}
 
 
 			WI.Output_Title(mTitle, "我回复的主题 ");

@@ -59,6 +59,7 @@ namespace IdeaWall.topics
 			int iMonth = (int)Base.toInt((object)Request.Params["l_month"],dt.Month);
 			int iDay = (int)Base.toInt((object)Request.Params["l_day"],dt.Day);
 			int iYear = (int)Base.toInt((object)Request.Params["l_year"],dt.Year);
+			if (iMonth < 1 || iMonth > 12) iMonth = dt.Month;
 			if((iYear%4==0 && iYear%100!=0)||iYear%400==0) daysInMonth[2] = 29;
 			int j = 0 ;
 

@@ -57,9 +57,15 @@ namespace IdeaWall.topics
 			//
 			WebOD wod = new WebOD();
 			//
+			try
+			{
 			WI.Output_Repeater(rTopics, wod.Topic_Search_Summary(xskey, xorderby, 12), dqStat, dqPage);
 			//
+			}
+			finally
+			{
 			wod.Dispose();
+			}
 			//
 			WI.Output_Title(mTitle, "搜索包含关键字“" + xskey + "”的主题 ");
 		}

@@ -105,18 +105,21 @@ namespace IdeaWall.topics
 			if (vTopicID <= 0 || rTopic.GetInt("ID") <= 0)
 			{
 				Common.SetActionResult("1", "对不起！未找到此主题，或者主题已被删除。");
+				wod.Dispose();
 				Response.Redirect("../Topics/Default.aspx");
 			}
 			// 未登录禁止进入
 			if (vJLogin == 1 && currUserID <= 0)
 			{
 				Common.SetActionResult("1", "对不起！此主题必须登录后才可浏览，您还没有登录。");
+				wod.Dispose();
 				Response.Redirect("../Topics/Sort," + rTopic.GetInt("SortID") + ".aspx");
 			}
 			// 检测权限
 			if (!wod.Sort_Read_Popem(vTopicID, vGradeID))
 			{
 				Common.SetActionResult("1", "对不起！您没有阅读此主题的权限。");
+				wod.Dispose();
 				Response.Redirect("../Topics/Sort," + rTopic.GetInt("SortID") + ".aspx");
 			}
 			

@@ -45,8 +45,10 @@ namespace IdeaWall.personal.files
 						if(_ext.IndexOf(".") >= 0)
 							_ext = _ext.Substring(1);
 
+						try
+						{
 						// 生成压缩图片
-						if(imgext.IndexOf(_ext.ToLower()) >= 0)
+						if((imgext + ".").IndexOf("." + _ext.ToLower() + ".") >= 0)
 						{
 							_small	= Common.Local + Base.GetConfig("UploadPath") + "user_" + UserOD.Current_ID + "/mini_" + upfile.FileName;
 							Photo.PhotoSaveAs(_small, 100, 100, Photo.GetLocal(_big), 0);
@@ -55,12 +57,16 @@ namespace IdeaWall.personal.files
 						// 写入到记录
 						OD.File_Upload(_sta, _big, _small, _ext, upfile.FileSize);
 
+						}
+						finally
+						{
 						// 释放资源
 						OD.Dispose();
+						}
 							
 						// web 可返回的提示信息
 						_info	+= "<div class=\"file_item\">";
-						_info	+= "<div class=\"file_name\"><img src=\"" + Common.Local + "/images/extensions/" + _ext + ".gif\"> " +  Photo.GetFullname(Request.Params[Request.Form.Keys[i] + "_name"])  + "</div>";
+						_info	+= "<div class=\"file_name\"><img src=\"" + Common.Local + "/images/extensions/" + _ext + ".gif\"> " +  HttpUtility.HtmlEncode(Photo.GetFullname(Request.Params[Request.Form.Keys[i] + "_name"]))  + "</div>";
 						_info	+= "<div class=\"file_link\">[<font class=success><b>上传成功</b></font>]</div>";
 						_info	+= "</div>";
 					}
