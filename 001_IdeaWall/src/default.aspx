@@ -9,7 +9,7 @@
 <div id="focus"><asp:Literal id="lFocus" runat="server"></asp:Literal></div>
 <h3>推荐话题</h3>
 <asp:Repeater id="rTopics" runat="server"><ItemTemplate>
-	<div><a href="topics/topic_detail.aspx?topicid=<%#DataBinder.Eval(Container.DataItem,"ID")%>"><%#DataBinder.Eval(Container.DataItem,"Title")%></a></div>
+	<div><a href="topics/topic_detail.aspx?topicid=<%#DataBinder.Eval(Container.DataItem,"ID")%>"><%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Title")))%></a></div>
 </ItemTemplate></asp:Repeater>
 <uc:UIGuide id="UIGuide" runat="server"></uc:UIGuide>
 <uc:PICKDefault id="PICKDefault" runat="server"></uc:PICKDefault>

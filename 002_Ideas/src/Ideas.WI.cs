@@ -75,7 +75,7 @@ namespace Ideas
             {
                 // The title is placed directly before the configured application name, with no
                 // separator added.
-                Name.Text = @"<title>" + Title + Base.GetConfig("exeAppName") + "</title>";
+                Name.Text = @"<title>" + HttpUtility.HtmlEncode(Title) + Base.GetConfig("exeAppName") + "</title>";
             }
         }
 

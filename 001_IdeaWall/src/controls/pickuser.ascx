@@ -6,14 +6,14 @@
 	</ItemTemplate></asp:Repeater>
 	<h3>热门话题</h3>
 	<asp:Repeater id="rTopicHot" runat="server"><ItemTemplate>
-		<div><a href="<%=Ideas.Common.Local%>/topics/topic_detail.aspx?topicid=<%#DataBinder.Eval(Container.DataItem,"ID")%>"><%#DataBinder.Eval(Container.DataItem,"Title")%></a></div>
+		<div><a href="<%=Ideas.Common.Local%>/topics/topic_detail.aspx?topicid=<%#DataBinder.Eval(Container.DataItem,"ID")%>"><%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Title")))%></a></div>
 	</ItemTemplate></asp:Repeater>
 	<h3>最新话题</h3>
 	<asp:Repeater id="rTopicNews" runat="server"><ItemTemplate>
-		<div><a href="<%=Ideas.Common.Local%>/topics/topic_detail.aspx?topicid=<%#DataBinder.Eval(Container.DataItem,"ID")%>"><%#DataBinder.Eval(Container.DataItem,"Title")%></a></div>
+		<div><a href="<%=Ideas.Common.Local%>/topics/topic_detail.aspx?topicid=<%#DataBinder.Eval(Container.DataItem,"ID")%>"><%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Title")))%></a></div>
 	</ItemTemplate></asp:Repeater>
 	<h3>新会员</h3>
 	<asp:Repeater id="rUserNews" runat="server"><ItemTemplate>
-		<div><a href="<%=Ideas.Common.Local%>/users/u,<%#DataBinder.Eval(Container.DataItem,"ID")%>.aspx"><%#DataBinder.Eval(Container.DataItem,"Nick")%></a></div>
+		<div><a href="<%=Ideas.Common.Local%>/users/u,<%#DataBinder.Eval(Container.DataItem,"ID")%>.aspx"><%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Nick")))%></a></div>
 	</ItemTemplate></asp:Repeater>
 </div>

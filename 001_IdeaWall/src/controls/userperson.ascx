@@ -9,6 +9,6 @@
 	心情：{9}</asp:Literal>
 	<h3>专辑</h3>
 	<asp:Repeater id="rSpecials" runat="server"><ItemTemplate>
-		<div><a href="<%=Ideas.Common.Local%>/topics/special_detail.aspx?specialid=<%#DataBinder.Eval(Container.DataItem,"ID")%>"><%#DataBinder.Eval(Container.DataItem,"Name")%></a> (<%#DataBinder.Eval(Container.DataItem,"TCount")%>)</div>
+		<div><a href="<%=Ideas.Common.Local%>/topics/special_detail.aspx?specialid=<%#DataBinder.Eval(Container.DataItem,"ID")%>"><%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Name")))%></a> (<%#DataBinder.Eval(Container.DataItem,"TCount")%>)</div>
 	</ItemTemplate></asp:Repeater>
 </div>

@@ -23,7 +23,7 @@
 	<input type="hidden" name="Command" value="Topics_Delete">
 	<asp:Repeater id="rTopics" runat="server"><ItemTemplate>
 	<div><input type="checkbox" name="Topic" value="<%#DataBinder.Eval(Container.DataItem,"ID")%>">
-		<a href="../topics/topic_detail.aspx?topicid=<%#DataBinder.Eval(Container.DataItem,"ID")%>"><%#DataBinder.Eval(Container.DataItem,"Title")%></a>
+		<a href="../topics/topic_detail.aspx?topicid=<%#DataBinder.Eval(Container.DataItem,"ID")%>"><%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Title")))%></a>
 		回复 <%#DataBinder.Eval(Container.DataItem,"RCount")%> 浏览 <%#DataBinder.Eval(Container.DataItem,"VCount")%> <%#DataBinder.Eval(Container.DataItem,"PDate")%></div>
 	</ItemTemplate></asp:Repeater>
 	<input type="submit" value="删除选中的主题">

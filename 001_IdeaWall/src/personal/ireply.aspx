@@ -19,7 +19,7 @@
 	<input type="submit" value="查询">
 </form>
 <asp:Repeater id="rTopics" runat="server"><ItemTemplate>
-	<div><a href="../topics/topic_detail.aspx?topicid=<%#DataBinder.Eval(Container.DataItem,"ID")%>"><%#DataBinder.Eval(Container.DataItem,"Title")%></a>
+	<div><a href="../topics/topic_detail.aspx?topicid=<%#DataBinder.Eval(Container.DataItem,"ID")%>"><%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Title")))%></a>
 		我的回复 <%#DataBinder.Eval(Container.DataItem,"IRCount")%> 回复 <%#DataBinder.Eval(Container.DataItem,"RCount")%> <%#DataBinder.Eval(Container.DataItem,"RDate")%></div>
 </ItemTemplate></asp:Repeater>
 <asp:Label id="dqStat" runat="server">共 {0} 条，{1} 页，第 {2} 页</asp:Label> <asp:Label id="dqPage" runat="server"></asp:Label>

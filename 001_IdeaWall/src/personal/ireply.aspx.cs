@@ -28,7 +28,7 @@ namespace IdeaWall.personal
 			string _searchkey	= Base.toString(Request.Params["searchkey"], "").Trim();
 
 			// 页面信息传送
-			my_nick.Text		= Common.GetSessionItem("Nick");
+			my_nick.Text		= Server.HtmlEncode(Common.GetSessionItem("Nick"));
 			searchkey.Value		= _searchkey;
 			orderby.Value		= _orderby;
 			

@@ -24,7 +24,7 @@ namespace IdeaWall.personal
 		private void Page_Load(object sender, System.EventArgs e)
 		{
 			// 页面信息传送
-			my_nick.Text		= Common.GetSessionItem("Nick");
+			my_nick.Text		= Server.HtmlEncode(Common.GetSessionItem("Nick"));
 			UserOD OD			= new UserOD();
 
 			// 页面信息输出

@@ -1,11 +1,11 @@
 <%@ Page Language="c#" AutoEventWireup="false" Inherits="IdeaWall.service.Ajax_Action" %>
 <div id="uCard" runat="server">
 	<%# u_Header %><br>
-	<a href="<%=Ideas.Common.Local%>/users/u,<%# u_ID %>.aspx"><%# u_Nick %></a> <%# u_Sex %> <%# u_Age %> 岁<br>
+	<a href="<%=Ideas.Common.Local%>/users/u,<%# u_ID %>.aspx"><%# Server.HtmlEncode(u_Nick) %></a> <%# u_Sex %> <%# u_Age %> 岁<br>
 	分组：<%# u_Grade %>，<%# u_Popem %><br>
 	话题 <%# u_Post %>，回复 <%# u_Reply %><br>
 	最近登录：<%# u_Last %><br>
-	心情：<%# u_Mood %>
+	心情：<%# Server.HtmlEncode(u_Mood) %>
 </div>
 <div id="sGrade" runat="server"></div>
 <div id="mRecvs" runat="server">

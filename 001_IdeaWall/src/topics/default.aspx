@@ -18,8 +18,8 @@
 </form>
 <asp:Repeater id="rTopics" runat="server"><ItemTemplate>
 	<div><a href="<%=Ideas.Common.Local%>/topics/topic_detail.aspx?topicid=<%#DataBinder.Eval(Container.DataItem,"ID")%>"><%#DataBinder.Eval(Container.DataItem,"Title_Html")%></a>
-	<a href="<%=Ideas.Common.Local%>/topics/sort,<%#DataBinder.Eval(Container.DataItem,"SortID")%>.aspx"><%#DataBinder.Eval(Container.DataItem,"Sort")%></a>
-	<a href="<%=Ideas.Common.Local%>/users/u,<%#DataBinder.Eval(Container.DataItem,"UserID")%>.aspx"><%#DataBinder.Eval(Container.DataItem,"Nick")%></a>
+	<a href="<%=Ideas.Common.Local%>/topics/sort,<%#DataBinder.Eval(Container.DataItem,"SortID")%>.aspx"><%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Sort")))%></a>
+	<a href="<%=Ideas.Common.Local%>/users/u,<%#DataBinder.Eval(Container.DataItem,"UserID")%>.aspx"><%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Nick")))%></a>
 	<%#DataBinder.Eval(Container.DataItem,"PDate","{0:yyyy-MM-dd HH:mm}")%>
 	回复 <%#DataBinder.Eval(Container.DataItem,"RCount")%> 浏览 <%#DataBinder.Eval(Container.DataItem,"VCount")%> 推荐 <%#DataBinder.Eval(Container.DataItem,"JCount")%></div>
 </ItemTemplate></asp:Repeater>

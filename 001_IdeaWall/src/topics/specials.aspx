@@ -15,8 +15,8 @@
 	</select>
 </form>
 <asp:Repeater id="rSpecials" runat="server"><ItemTemplate>
-	<div><a href="<%=Ideas.Common.Local%>/topics/special_detail.aspx?specialid=<%#DataBinder.Eval(Container.DataItem,"ID")%>"><%#DataBinder.Eval(Container.DataItem,"Name")%></a>
-	<a href="<%=Ideas.Common.Local%>/users/u,<%#DataBinder.Eval(Container.DataItem,"UserID")%>.aspx"><%#DataBinder.Eval(Container.DataItem,"Nick")%></a>
+	<div><a href="<%=Ideas.Common.Local%>/topics/special_detail.aspx?specialid=<%#DataBinder.Eval(Container.DataItem,"ID")%>"><%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Name")))%></a>
+	<a href="<%=Ideas.Common.Local%>/users/u,<%#DataBinder.Eval(Container.DataItem,"UserID")%>.aspx"><%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Nick")))%></a>
 	话题 <%#DataBinder.Eval(Container.DataItem,"TCount")%> <%#DataBinder.Eval(Container.DataItem,"Date","{0:yyyy-MM-dd}")%></div>
 </ItemTemplate></asp:Repeater>
 <asp:Label id="dqStat" runat="server">共 {0} 个专辑，{1} 页，第 {2} 页</asp:Label>

@@ -70,7 +70,7 @@ namespace IdeaWall.topics
 				Command.Value = "Topic_Complaint";
 				topicid.Value = vTopicID.ToString();
 				// 主题标题
-				tTitle.Text = rTopic.GetString("Title");
+				tTitle.Text = Server.HtmlEncode(rTopic.GetString("Title"));
 
 				if (currUserID > 0)
 					if (rTopic.GetInt("ID") > 0)
@@ -105,7 +105,7 @@ namespace IdeaWall.topics
 				Command.Value = "Topic_Delete";
 				topicid.Value = vTopicID.ToString();
 				// 主题标题
-				tTitle.Text = rTopic.GetString("Title");
+				tTitle.Text = Server.HtmlEncode(rTopic.GetString("Title"));
 
 				// 是否管理或主题作者
 				if (rTopic.GetInt("ID") > 0)

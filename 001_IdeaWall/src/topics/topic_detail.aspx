@@ -50,7 +50,7 @@ function hide_user_card(n, userid) {
 <asp:Repeater id="rReplys" runat="server"><ItemTemplate>
 	<div>
 		<%#Ideas.WI.Trans_Topic_Positin(Container.ItemIndex,12)%> 楼
-		<a id="ulink_<%#Container.ItemIndex%>" href="../users/u,<%#DataBinder.Eval(Container.DataItem,"UserID")%>.aspx" onmouseover="show_user_card(<%#Container.ItemIndex%>, <%#DataBinder.Eval(Container.DataItem,"UserID")%>, '..');" onmouseout="hide_user_card(<%#Container.ItemIndex%>, <%#DataBinder.Eval(Container.DataItem,"UserID")%>);"><%#DataBinder.Eval(Container.DataItem,"Nick")%></a>
+		<a id="ulink_<%#Container.ItemIndex%>" href="../users/u,<%#DataBinder.Eval(Container.DataItem,"UserID")%>.aspx" onmouseover="show_user_card(<%#Container.ItemIndex%>, <%#DataBinder.Eval(Container.DataItem,"UserID")%>, '..');" onmouseout="hide_user_card(<%#Container.ItemIndex%>, <%#DataBinder.Eval(Container.DataItem,"UserID")%>);"><%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Nick")))%></a>
 		<%#Ideas.WI.Trans_Topic_Date(DataBinder.Eval(Container.DataItem,"PDate"))%>
 		| <a href="#reply" onclick="document.getElementById('quiteid').value='<%#DataBinder.Eval(Container.DataItem,"ID")%>';">引用</a><%#Ideas.WI.Trans_Topic_Manage(DataBinder.Eval(Container.DataItem,"UserID"),DataBinder.Eval(Container.DataItem,"ParentID"),DataBinder.Eval(Container.DataItem,"ID"))%>
 		<div><%#DataBinder.Eval(Container.DataItem,"Content")%></div>

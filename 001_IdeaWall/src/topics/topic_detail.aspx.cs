@@ -75,9 +75,9 @@ namespace IdeaWall.topics
 
 			// 页面内容
 			gSort.Text = wod.Sort_Path_Link(rSort.GetString("IDPath"), rSort.GetString("NamePath"));
-			gTitle.Text = rTopic.GetString("Title");
+			gTitle.Text = Server.HtmlEncode(rTopic.GetString("Title"));
 			hTitle.Text = (rTopic.GetInt("ACount") == 0 ? "" : "<img src=\"../images/icon_affix.gif\" align=\"absmiddle\">") + " " + rTopic.GetString("Title_Html");
-			dAuthor.Text = "<a id=\"ulink_111\" href=\"../users/u," + rTopic.GetString("UserID") + ".aspx\" target=\"_blank\" onmouseover=\"show_user_card(111, " + rTopic.GetString("UserID") + ", '..');\" onmouseout=\"hide_user_card(111, " + rTopic.GetString("UserID") + ");\">" + rTopic.GetString("Nick") + "</a>";
+			dAuthor.Text = "<a id=\"ulink_111\" href=\"../users/u," + rTopic.GetString("UserID") + ".aspx\" target=\"_blank\" onmouseover=\"show_user_card(111, " + rTopic.GetString("UserID") + ", '..');\" onmouseout=\"hide_user_card(111, " + rTopic.GetString("UserID") + ");\">" + Server.HtmlEncode(rTopic.GetString("Nick")) + "</a>";
 			dSort.Text = "<a href=\"../topics/sort," + rTopic.GetString("SortID") + ".aspx\" target=\"_blank\">" + rTopic.GetString("Sort") + "</a>";
 			dPDate.Text = WI.Trans_Topic_Date(rTopic.GetDateTime("PDate"));
 			dContent.Text = rTopic.GetString("Content");

@@ -7,7 +7,7 @@
 <uc:UIHeader id="UIHeader" runat="server"></uc:UIHeader>
 <h3>会员</h3>
 <asp:Repeater id="rUserOnline" runat="server"><ItemTemplate>
-	<div><a href="<%=Ideas.Common.Local%>/users/u,<%#DataBinder.Eval(Container.DataItem,"ID")%>.aspx"><%#DataBinder.Eval(Container.DataItem,"Nick")%></a>
+	<div><a href="<%=Ideas.Common.Local%>/users/u,<%#DataBinder.Eval(Container.DataItem,"ID")%>.aspx"><%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Nick")))%></a>
 	话题 <%#DataBinder.Eval(Container.DataItem,"TCount")%> 回复 <%#DataBinder.Eval(Container.DataItem,"RCount")%>
 	最近登录 <%#DataBinder.Eval(Container.DataItem,"Last","{0:yyyy-MM-dd HH:mm}")%></div>
 </ItemTemplate></asp:Repeater>

@@ -59,8 +59,8 @@ namespace IdeaWall.users
 			//
 			Record rUser = wod.User_Detail(xuserid);
 			//
-			gNick.Text = rUser.GetString("Nick");
-			tNick.Text = rUser.GetString("Nick");
+			gNick.Text = Server.HtmlEncode(rUser.GetString("Nick"));
+			tNick.Text = Server.HtmlEncode(rUser.GetString("Nick"));
 			hSend.NavigateUrl = Common.Local + "/personal/messages/send.aspx?recvsid=" + xuserid;
 			//
 			WI.Output_Repeater(rTopics, wod.User_Topics_Summary(xuserid, xorderby, 12), dqStat, dqPage);

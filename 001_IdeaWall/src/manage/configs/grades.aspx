@@ -31,8 +31,8 @@
 <asp:DataList id="d_Grades" runat="server">
 	<ItemTemplate>
 		<%#Convert.ToString(DataBinder.Eval(Container.DataItem,"Icon"))!="" ? "<img src=\""+DataBinder.Eval(Container.DataItem,"Icon")+"\">" : ""%>
-		<%#DataBinder.Eval(Container.DataItem,"Name")%>
-		<%#DataBinder.Eval(Container.DataItem,"Remark")%>
+		<%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Name")))%>
+		<%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Remark")))%>
 		会员 <%#DataBinder.Eval(Container.DataItem,"UCount")%>
 		<a href="grades.aspx?editid=<%#Container.ItemIndex%>">修改</a>
 		<a href="grades.aspx?changeid=<%#DataBinder.Eval(Container.DataItem,"ID")%>">转移会员</a>

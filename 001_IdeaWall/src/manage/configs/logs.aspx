@@ -18,10 +18,10 @@
 <asp:DataList id="d_Logs" runat="server">
 	<ItemTemplate>
 		<%#DataBinder.Eval(Container.DataItem,"Date")%>
-		<%#DataBinder.Eval(Container.DataItem,"Email")%>
-		<%#DataBinder.Eval(Container.DataItem,"Nick")%>
+		<%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Email")))%>
+		<%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Nick")))%>
 		<%#DataBinder.Eval(Container.DataItem,"Ip")%>
-		<%#DataBinder.Eval(Container.DataItem,"Log")%>
+		<%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Log")))%>
 	</ItemTemplate>
 </asp:DataList>
 <div id="lPage" runat="server"></div>

@@ -20,8 +20,8 @@
 </asp:Panel>
 <asp:DataList id="d_Manager" runat="server">
 	<ItemTemplate>
-		<%#DataBinder.Eval(Container.DataItem,"Email")%>
-		<%#DataBinder.Eval(Container.DataItem,"Nick")%>
+		<%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Email")))%>
+		<%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Nick")))%>
 		权限 <%#DataBinder.Eval(Container.DataItem,"PopemID")%>
 		<a href="../services/manager_action.aspx?Command=Delete_Manager&ManagerID=<%#DataBinder.Eval(Container.DataItem,"ID")%>">删除</a>
 	</ItemTemplate>

@@ -24,8 +24,8 @@
 <asp:DataList id="d_Sorts" runat="server">
 	<ItemTemplate>
 		<%#Convert.ToString(DataBinder.Eval(Container.DataItem,"Icon"))!="" ? "<img src=\""+DataBinder.Eval(Container.DataItem,"Icon")+"\">" : ""%>
-		<a href="sorts.aspx?parentid=<%#DataBinder.Eval(Container.DataItem,"ID")%>"><%#DataBinder.Eval(Container.DataItem,"Name")%></a>
-		<%#DataBinder.Eval(Container.DataItem,"Remark")%>
+		<a href="sorts.aspx?parentid=<%#DataBinder.Eval(Container.DataItem,"ID")%>"><%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Name")))%></a>
+		<%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Remark")))%>
 		话题 <%#DataBinder.Eval(Container.DataItem,"TCount")%>
 		<a href="sorts.aspx?editid=<%#Container.ItemIndex%>&parentid=<%=SortParentID%>">修改</a>
 		<a href="sorts.aspx?gradeid=<%#DataBinder.Eval(Container.DataItem,"ID")%>&parentid=<%=SortParentID%>">权限</a>
@@ -51,11 +51,11 @@
 	<input type="hidden" name="ParentID" value="<%=SortParentID%>">
 	可以阅读“<asp:Literal id="sortReadName" runat="server"></asp:Literal>”的分组：
 	<asp:Repeater id="rReadGrades" runat="server"><ItemTemplate>
-		<input type="checkbox" name="ReadGrade" value="<%#DataBinder.Eval(Container.DataItem,"ID")%>"<%#Convert.ToInt32(DataBinder.Eval(Container.DataItem,"Checked"))>0 ? " checked" : ""%>><%#DataBinder.Eval(Container.DataItem,"Name")%>
+		<input type="checkbox" name="ReadGrade" value="<%#DataBinder.Eval(Container.DataItem,"ID")%>"<%#Convert.ToInt32(DataBinder.Eval(Container.DataItem,"Checked"))>0 ? " checked" : ""%>><%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Name")))%>
 	</ItemTemplate></asp:Repeater><br>
 	可以在“<asp:Literal id="sortPostName" runat="server"></asp:Literal>”发表的分组：
 	<asp:Repeater id="rPostGrades" runat="server"><ItemTemplate>
-		<input type="checkbox" name="PostGrade" value="<%#DataBinder.Eval(Container.DataItem,"ID")%>"<%#Convert.ToInt32(DataBinder.Eval(Container.DataItem,"Checked"))>0 ? " checked" : ""%>><%#DataBinder.Eval(Container.DataItem,"Name")%>
+		<input type="checkbox" name="PostGrade" value="<%#DataBinder.Eval(Container.DataItem,"ID")%>"<%#Convert.ToInt32(DataBinder.Eval(Container.DataItem,"Checked"))>0 ? " checked" : ""%>><%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Name")))%>
 	</ItemTemplate></asp:Repeater><br>
 	<input type="submit" value="保存权限">
 </form>

@@ -13,8 +13,8 @@
 <div id="lStat" runat="server"></div>
 <asp:DataList id="d_Topics" runat="server">
 	<ItemTemplate>
-		<a href="../../topics/topic_detail.aspx?topicid=<%#DataBinder.Eval(Container.DataItem,"TopicID")%>" target="_blank"><%#DataBinder.Eval(Container.DataItem,"Title")%></a>
-		举报理由：<%#DataBinder.Eval(Container.DataItem,"Remark")%>
+		<a href="../../topics/topic_detail.aspx?topicid=<%#DataBinder.Eval(Container.DataItem,"TopicID")%>" target="_blank"><%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Title")))%></a>
+		举报理由：<%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Remark")))%>
 		<%#DataBinder.Eval(Container.DataItem,"Ip")%> <%#DataBinder.Eval(Container.DataItem,"Date")%>
 		<a href="../services/topic_action.aspx?Command=Topic_Recycle&topicid=<%#DataBinder.Eval(Container.DataItem,"TopicID")%>&pageid=<%#pageid.Value%>">放入回收站</a>
 		<a href="../services/topic_action.aspx?Command=Topic_Uncomplaint&topicid=<%#DataBinder.Eval(Container.DataItem,"TopicID")%>&pageid=<%#pageid.Value%>">取消举报</a>

@@ -30,7 +30,7 @@
 		<ItemTemplate>
 			<input type="checkbox" name="Topic" value="<%#DataBinder.Eval(Container.DataItem,"ID")%>">
 			<a href="../../topics/topic_detail.aspx?topicid=<%#DataBinder.Eval(Container.DataItem,"ID")%>" target="_blank"><%#DataBinder.Eval(Container.DataItem,"Title_Html")%></a>
-			<a href="default.aspx?userid=<%#DataBinder.Eval(Container.DataItem,"UserID")%>"><%#DataBinder.Eval(Container.DataItem,"Nick")%></a>
+			<a href="default.aspx?userid=<%#DataBinder.Eval(Container.DataItem,"UserID")%>"><%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Nick")))%></a>
 			<a href="default.aspx?sortid=<%#DataBinder.Eval(Container.DataItem,"SortID")%>">同分类</a>
 			<%#DataBinder.Eval(Container.DataItem,"PDate")%>
 			回复 <%#DataBinder.Eval(Container.DataItem,"RCount")%> 访问 <%#DataBinder.Eval(Container.DataItem,"VCount")%>

@@ -24,8 +24,8 @@
 	<asp:DataList id="d_Files" runat="server">
 		<ItemTemplate>
 			<input type="checkbox" name="File" value="<%#DataBinder.Eval(Container.DataItem,"ID")%>">
-			<a href="<%#DataBinder.Eval(Container.DataItem,"Normal")%>" target="_blank"><%#DataBinder.Eval(Container.DataItem,"Name")%></a>
-			<a href="files.aspx?userid=<%#DataBinder.Eval(Container.DataItem,"UserID")%>"><%#DataBinder.Eval(Container.DataItem,"Nick")%></a>
+			<a href="<%#DataBinder.Eval(Container.DataItem,"Normal")%>" target="_blank"><%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Name")))%></a>
+			<a href="files.aspx?userid=<%#DataBinder.Eval(Container.DataItem,"UserID")%>"><%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Nick")))%></a>
 			<%#DataBinder.Eval(Container.DataItem,"Length")%> 字节 <%#DataBinder.Eval(Container.DataItem,"Date")%>
 		</ItemTemplate>
 	</asp:DataList>

@@ -13,7 +13,7 @@
 <div id="lStat" runat="server"></div>
 <asp:DataList id="d_Topics" runat="server">
 	<ItemTemplate>
-		<a href="../../topics/topic_detail.aspx?topicid=<%#DataBinder.Eval(Container.DataItem,"TopicID")%>" target="_blank"><%#DataBinder.Eval(Container.DataItem,"Title")%></a>
+		<a href="../../topics/topic_detail.aspx?topicid=<%#DataBinder.Eval(Container.DataItem,"TopicID")%>" target="_blank"><%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Title")))%></a>
 		<%#DataBinder.Eval(Container.DataItem,"Date")%>
 		<a href="../services/topic_action.aspx?Command=Topic_Unrecycle&topicid=<%#DataBinder.Eval(Container.DataItem,"TopicID")%>&pageid=<%#pageid.Value%>">还原</a>
 		<a href="../services/topic_action.aspx?Command=Topic_Remove&topicid=<%#DataBinder.Eval(Container.DataItem,"TopicID")%>&pageid=<%#pageid.Value%>">彻底删除</a>

@@ -10,17 +10,17 @@
 <h3>分类相关标签</h3>
 <asp:DataList id="d_Sorts" runat="server">
 	<ItemTemplate>
-		<%#DataBinder.Eval(Container.DataItem,"NamePath")%>
+		<%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"NamePath")))%>
 		(<%#DataBinder.Eval(Container.DataItem,"TCount")%>)：
-		<%#DataBinder.Eval(Container.DataItem,"Tags")%>
+		<%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Tags")))%>
 		<a href="sorts.aspx?EditID=<%#Container.ItemIndex%>">编辑</a>
 	</ItemTemplate>
 	<EditItemTemplate>
 		<form action="../services/topic_action.aspx" method="post">
 			<input type="hidden" name="Command" value="Topic_Tag_Sort">
 			<input type="hidden" name="sortid" value="<%#DataBinder.Eval(Container.DataItem,"ID")%>">
-			<%#DataBinder.Eval(Container.DataItem,"NamePath")%>：
-			<input type="text" name="newtags" size="50" value="<%#DataBinder.Eval(Container.DataItem,"Tags")%>">
+			<%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"NamePath")))%>：
+			<input type="text" name="newtags" size="50" value="<%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Tags")))%>">
 			<input type="submit" value="保存"> <a href="sorts.aspx">取消</a>
 		</form>
 	</EditItemTemplate>

@@ -24,8 +24,8 @@
 <div id="lStat" runat="server"></div>
 <asp:DataList id="d_Specials" runat="server">
 	<ItemTemplate>
-		<a href="../../topics/special_detail.aspx?specialid=<%#DataBinder.Eval(Container.DataItem,"ID")%>" target="_blank"><%#DataBinder.Eval(Container.DataItem,"Name")%></a>
-		<a href="specials.aspx?userid=<%#DataBinder.Eval(Container.DataItem,"UserID")%>"><%#DataBinder.Eval(Container.DataItem,"Nick")%></a>
+		<a href="../../topics/special_detail.aspx?specialid=<%#DataBinder.Eval(Container.DataItem,"ID")%>" target="_blank"><%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Name")))%></a>
+		<a href="specials.aspx?userid=<%#DataBinder.Eval(Container.DataItem,"UserID")%>"><%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Nick")))%></a>
 		主题 <%#DataBinder.Eval(Container.DataItem,"TCount")%> <%#DataBinder.Eval(Container.DataItem,"Date")%>
 		<%#Convert.ToInt32(DataBinder.Eval(Container.DataItem,"Vouch"))==1 ? "已推荐" : "<a href=\"../services/topic_action.aspx?Command=Special_Vouch&specialid=" + DataBinder.Eval(Container.DataItem,"ID") + "&pageid=" + pageid.Value + "&userid=" + userid.Value + "\">推荐</a>"%>
 		<a href="../services/topic_action.aspx?Command=Special_Delete&SpecialID=<%#DataBinder.Eval(Container.DataItem,"ID")%>&pageid=<%#pageid.Value%>&userid=<%#userid.Value%>">删除</a>

@@ -38,7 +38,7 @@ namespace IdeaWall.manage.topics {
             // 获得专辑列表
             if (userID > 0) {
                 Ideas.Record user = sys_od.User_Detail(userID);
-                sNick.Text = "用户“" + user.GetString("Nick") + "”：";
+                sNick.Text = "用户“" + Server.HtmlEncode(user.GetString("Nick")) + "”：";
                 userid.Value = userID.ToString();
             }
             Ideas.DataQuery query = sys_od.Special_Summary(searchKey, userID, 15, orderBy);

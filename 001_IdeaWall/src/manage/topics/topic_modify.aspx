@@ -34,7 +34,7 @@
 	缩略图 <input type="text" id="tmini" runat="server" size="60"><br>
 	内容<br><textarea id="tcontent" runat="server" rows="16" cols="80"></textarea><br>
 	<asp:Repeater id="tAffixs" runat="server">
-		<ItemTemplate><%#DataBinder.Eval(Container.DataItem,"Name")%> </ItemTemplate>
+		<ItemTemplate><%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Name")))%> </ItemTemplate>
 	</asp:Repeater>
 	<input type="submit" value="保存">
 </form>

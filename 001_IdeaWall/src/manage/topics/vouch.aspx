@@ -21,8 +21,8 @@
 </form>
 <asp:DataList id="d_Specials" runat="server">
 	<ItemTemplate>
-		<a href="../../topics/special_detail.aspx?specialid=<%#DataBinder.Eval(Container.DataItem,"ID")%>" target="_blank"><%#DataBinder.Eval(Container.DataItem,"Name")%></a>
-		<%#DataBinder.Eval(Container.DataItem,"Nick")%>
+		<a href="../../topics/special_detail.aspx?specialid=<%#DataBinder.Eval(Container.DataItem,"ID")%>" target="_blank"><%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Name")))%></a>
+		<%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Nick")))%>
 		主题 <%#DataBinder.Eval(Container.DataItem,"TCount")%> <%#DataBinder.Eval(Container.DataItem,"Date")%>
 		<a href="../services/topic_action.aspx?Command=Special_Unvouch&specialid=<%#DataBinder.Eval(Container.DataItem,"ID")%>">取消推荐</a>
 	</ItemTemplate>

@@ -19,8 +19,8 @@
 	<asp:DataList id="d_Users" runat="server">
 		<ItemTemplate>
 			<input type="checkbox" name="User" value="<%#DataBinder.Eval(Container.DataItem,"ID")%>">
-			<%#DataBinder.Eval(Container.DataItem,"Email")%>
-			<a href="../../users/u,<%#DataBinder.Eval(Container.DataItem,"ID")%>.aspx" target="_blank"><%#DataBinder.Eval(Container.DataItem,"Nick")%></a>
+			<%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Email")))%>
+			<a href="../../users/u,<%#DataBinder.Eval(Container.DataItem,"ID")%>.aspx" target="_blank"><%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Nick")))%></a>
 			<%#DataBinder.Eval(Container.DataItem,"Grade")%>
 			<%#Ideas.Base.isNull(DataBinder.Eval(Container.DataItem,"Member")) ? "(已邀请未注册)" : ""%>
 			<%#DataBinder.Eval(Container.DataItem,"Last")%>

@@ -60,7 +60,7 @@ namespace IdeaWall.manage.users
             gradeid.Items.Insert(0, new ListItem("--选择用户所属的分组--", ""));
 
             uid.Value = UserID.ToString();
-            lusernick.Text = detail.GetString("Nick");
+            lusernick.Text = Server.HtmlEncode(detail.GetString("Nick"));
 
             email.Value = detail.GetString("Email");
             nick.Value = detail.GetString("Nick");

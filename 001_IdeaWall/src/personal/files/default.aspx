@@ -23,7 +23,7 @@
 	<input type="hidden" name="Command" value="Files_Delete">
 	<asp:Repeater id="rFiles" runat="server"><ItemTemplate>
 	<div><input type="checkbox" name="File" value="<%#DataBinder.Eval(Container.DataItem,"ID")%>">
-		<a href="<%#DataBinder.Eval(Container.DataItem,"Normal")%>"><%#DataBinder.Eval(Container.DataItem,"Name")%></a>
+		<a href="<%#DataBinder.Eval(Container.DataItem,"Normal")%>"><%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Name")))%></a>
 		<%#Ideas.Base.isNull(DataBinder.Eval(Container.DataItem,"Mini")) ? "" : "<img src=\"" + DataBinder.Eval(Container.DataItem,"Mini") + "\" alt=\"\">"%>
 		<%#DataBinder.Eval(Container.DataItem,"Extension")%> <%#Ideas.Base.toSize(DataBinder.Eval(Container.DataItem,"Length"))%> <%#DataBinder.Eval(Container.DataItem,"Date")%>
 		<a href="modify.aspx?fileid=<%#DataBinder.Eval(Container.DataItem,"ID")%>">改名</a></div>

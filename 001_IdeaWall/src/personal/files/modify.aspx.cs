@@ -17,7 +17,7 @@ namespace IdeaWall.personal.files
         private void Page_Load(object sender, EventArgs e) {
 
             int fileID = Ideas.Base.toInt(Request.Params["fileid"], 0);
-            my_nick.Text = Ideas.Common.GetSessionItem("Nick");
+            my_nick.Text = Server.HtmlEncode(Ideas.Common.GetSessionItem("Nick"));
             fileid.Value = fileID.ToString();
 
             Ideas.UserOD user_od = new Ideas.UserOD();

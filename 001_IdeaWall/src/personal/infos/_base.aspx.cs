@@ -28,7 +28,7 @@ namespace IdeaWall.personal.infos
 		private void Page_Load(object sender, System.EventArgs e)
 		{
 			// 页面信息传送
-			my_nick.Text		= Common.GetSessionItem("Nick");
+			my_nick.Text		= Server.HtmlEncode(Common.GetSessionItem("Nick"));
 			
 			// 页面信息输出
 			UserOD UserOD		= new UserOD();

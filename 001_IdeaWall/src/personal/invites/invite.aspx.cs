@@ -22,7 +22,7 @@ namespace IdeaWall.personal.invites
 		private void Page_Load(object sender, System.EventArgs e)
 		{
 			// 页面信息传送
-			my_nick.Text		= Common.GetSessionItem("Nick");
+			my_nick.Text		= Server.HtmlEncode(Common.GetSessionItem("Nick"));
 			
 			WI.Output_Title(mTitle, "邀请好友加入 ");
 		}

@@ -16,7 +16,7 @@
 	<asp:Repeater id="rMessages" runat="server"><ItemTemplate>
 	<div><input type="checkbox" name="Message" value="<%#DataBinder.Eval(Container.DataItem,"ID")%>">
 		<%#Ideas.Base.toInt(DataBinder.Eval(Container.DataItem,"IsRead"),0) == 0 ? "<b>[未读]</b>" : "[已读]"%>
-		<a href="detail.aspx?messageid=<%#DataBinder.Eval(Container.DataItem,"ID")%>"><%#DataBinder.Eval(Container.DataItem,"Title")%></a>
+		<a href="detail.aspx?messageid=<%#DataBinder.Eval(Container.DataItem,"ID")%>"><%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Title")))%></a>
 		<%#DataBinder.Eval(Container.DataItem,"Send")%> <%#DataBinder.Eval(Container.DataItem,"PDate")%></div>
 	</ItemTemplate></asp:Repeater>
 	<input type="submit" value="删除选中的消息">

@@ -24,7 +24,7 @@ namespace IdeaWall.personal.messages
 		{
 			// 页面信息传送
 			string _searchkey	= Base.toString(Request.Params["searchkey"], "").Trim();
-			my_nick.Text		= Common.GetSessionItem("Nick");
+			my_nick.Text		= Server.HtmlEncode(Common.GetSessionItem("Nick"));
 			searchkey.Value		= _searchkey;
 			
 			// 页面信息输出

@@ -27,7 +27,7 @@ namespace IdeaWall.personal.messages
 		{
 			// 页面信息传送
 			int _messageid		= Base.toInt(Request.Params["messageid"], 0);
-			my_nick.Text		= Common.GetSessionItem("Nick");
+			my_nick.Text		= Server.HtmlEncode(Common.GetSessionItem("Nick"));
 
 			// 页面信息输出
 			UserOD	OD			= new UserOD();
@@ -35,7 +35,7 @@ namespace IdeaWall.personal.messages
 			MessageID.Value		= _messageid.ToString();
 			RecvID.Value		= message.GetString("SendID");
 			Title.Value			= message.GetString("Title");
-			dTitle.Text			= message.GetString("Title");
+			dTitle.Text			= Server.HtmlEncode(message.GetString("Title"));
 			dSend.Text			= message.GetString("Send");
 			dContent.Text		= message.GetString("Content");
 			OD.Dispose();

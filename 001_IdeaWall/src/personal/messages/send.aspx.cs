@@ -25,7 +25,7 @@ namespace IdeaWall.personal.messages
 		{
 			// 页面信息传送
 			int _recvsid		= Base.toInt(Request.Params["recvsid"], 0);
-			my_nick.Text		= Common.GetSessionItem("Nick");
+			my_nick.Text		= Server.HtmlEncode(Common.GetSessionItem("Nick"));
 
 			// 页面信息输出
 			UserOD	OD			= new UserOD();

@@ -20,7 +20,7 @@ namespace IdeaWall.personal.specials
 		private void Page_Load(object sender, System.EventArgs e)
 		{
 			// 页面信息传送
-			my_nick.Text		= Common.GetSessionItem("Nick");
+			my_nick.Text		= Server.HtmlEncode(Common.GetSessionItem("Nick"));
 
 			WI.Output_Title(mTitle, "创建新专辑 ");
 		}

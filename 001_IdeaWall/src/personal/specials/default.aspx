@@ -18,7 +18,7 @@
 	<input type="submit" value="查询">
 </form>
 <asp:Repeater id="rSpecials" runat="server"><ItemTemplate>
-	<div><a href="../../topics/special_detail.aspx?specialid=<%#DataBinder.Eval(Container.DataItem,"ID")%>"><%#DataBinder.Eval(Container.DataItem,"Name")%></a>
+	<div><a href="../../topics/special_detail.aspx?specialid=<%#DataBinder.Eval(Container.DataItem,"ID")%>"><%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Name")))%></a>
 		主题 <%#DataBinder.Eval(Container.DataItem,"TCount")%> 回复 <%#DataBinder.Eval(Container.DataItem,"RCount")%> <%#DataBinder.Eval(Container.DataItem,"Date")%>
 		<a href="modify.aspx?sid=<%#DataBinder.Eval(Container.DataItem,"ID")%>">修改</a>
 		<a href="topics.aspx?specialid=<%#DataBinder.Eval(Container.DataItem,"ID")%>">主题</a>

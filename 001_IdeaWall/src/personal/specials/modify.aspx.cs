@@ -24,7 +24,7 @@ namespace IdeaWall.personal.specials
 		{
 			// 页面信息传送
 			int _sid			= Base.toInt(Request.Params["sid"], 0);
-			my_nick.Text		= Common.GetSessionItem("Nick");
+			my_nick.Text		= Server.HtmlEncode(Common.GetSessionItem("Nick"));
 			sid.Value			= _sid.ToString();
 			
 			// 页面信息输出

@@ -20,7 +20,7 @@
 	<input type="hidden" id="specialid" runat="server">
 	<asp:Repeater id="rTopics" runat="server"><ItemTemplate>
 	<div><input type="checkbox" name="Topic" value="<%#DataBinder.Eval(Container.DataItem,"ID")%>">
-		<a href="../../topics/topic_detail.aspx?topicid=<%#DataBinder.Eval(Container.DataItem,"ID")%>"><%#DataBinder.Eval(Container.DataItem,"Title")%></a>
+		<a href="../../topics/topic_detail.aspx?topicid=<%#DataBinder.Eval(Container.DataItem,"ID")%>"><%#Server.HtmlEncode(Convert.ToString(DataBinder.Eval(Container.DataItem,"Title")))%></a>
 		回复 <%#DataBinder.Eval(Container.DataItem,"RCount")%> <%#DataBinder.Eval(Container.DataItem,"PDate")%></div>
 	</ItemTemplate></asp:Repeater>
 	<asp:Label id="dqStat" runat="server"></asp:Label>

@@ -29,7 +29,7 @@ namespace IdeaWall.personal.specials
 			// 页面信息传送
 			int _specialid		= Base.toInt(Request.Params["specialid"], 0);
 			string _orderby		= Base.toString(Request.Params["orderby"], "PDate Desc");
-			my_nick.Text		= Common.GetSessionItem("Nick");
+			my_nick.Text		= Server.HtmlEncode(Common.GetSessionItem("Nick"));
 			orderby.Value		= _orderby;
 
 			// 页面信息输出

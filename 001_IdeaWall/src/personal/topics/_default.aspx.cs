@@ -22,7 +22,7 @@ namespace IdeaWall.personal.topics
             // 获取参数
             string orderBy = Ideas.Base.toString(Request.Params["orderby"], "Date Desc");
             string searchKey = Ideas.Base.toString(Request.Params["searchkey"], "").Trim();
-            my_nick.Text = Ideas.Common.GetSessionItem("Nick");
+            my_nick.Text = Server.HtmlEncode(Ideas.Common.GetSessionItem("Nick"));
             searchkey.Value = searchKey;
             orderby.Value = orderBy;
 
