@@ -171,18 +171,18 @@ namespace Ideas
         {
             string Result = Html;
             Result = Result.Replace("'", "\"");
-            Result = System.Text.RegularExpressions.Regex.Replace(Result, @"<script[\s\S]+</script *>", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Multiline);
-            Result = System.Text.RegularExpressions.Regex.Replace(Result, @"<iframe[\s\S]+</iframe *>", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Multiline);
-            Result = System.Text.RegularExpressions.Regex.Replace(Result, @"<frameset[\s\S]+</frameset *>", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Multiline);
-            Result = System.Text.RegularExpressions.Regex.Replace(Result, @"<object[\s\S]+</object *>", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Multiline);
+            Result = System.Text.RegularExpressions.Regex.Replace(Result, @"<script[\s\S]+?</script *>", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Multiline);
+            Result = System.Text.RegularExpressions.Regex.Replace(Result, @"<iframe[\s\S]+?</iframe *>", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Multiline);
+            Result = System.Text.RegularExpressions.Regex.Replace(Result, @"<frameset[\s\S]+?</frameset *>", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Multiline);
+            Result = System.Text.RegularExpressions.Regex.Replace(Result, @"<object[\s\S]+?</object *>", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Multiline);
             Result = System.Text.RegularExpressions.Regex.Replace(Result, @"<input.[^<>]*>", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Multiline);
             Result = System.Text.RegularExpressions.Regex.Replace(Result, @"<select.[^<>]*>", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Multiline);
             Result = System.Text.RegularExpressions.Regex.Replace(Result, @"<textarea.[^<>]*>", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Multiline);
             Result = System.Text.RegularExpressions.Regex.Replace(Result, @"<button.[^<>]*>", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Multiline);
             Result = System.Text.RegularExpressions.Regex.Replace(Result, @"<%[\s\S]+% *>", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Multiline);
             Result = System.Text.RegularExpressions.Regex.Replace(Result, @"<!.[^<>]*>", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Multiline);
-            Result = System.Text.RegularExpressions.Regex.Replace(Result, @" href *= *[\s\S]*script *:.[^<>]*>", ">");
-            Result = System.Text.RegularExpressions.Regex.Replace(Result, @" on[\s\S] *= * .[^<>]*>", ">");
+            Result = System.Text.RegularExpressions.Regex.Replace(Result, @" href *= *[^<>]*script *:.[^<>]*>", ">");
+            Result = System.Text.RegularExpressions.Regex.Replace(Result, @" on\w+ *= *.[^<>]*>", ">");
             return Result;
         }
         public static string GetConfig(string Name) => System.Configuration.ConfigurationSettings.AppSettings[Name];

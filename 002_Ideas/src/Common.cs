@@ -101,9 +101,13 @@ namespace Ideas
                     if (Base.isNull(Common.GetSession("Detail", true)))
                     {
                         UserOD User = new UserOD();
+                        try
+                        {
                         Record Detail = User.User_Detail_By_Email(Common.GetSession("Email", true));
                         int News = User.Message_News(Detail.GetInt("ID"));
-                        User.Dispose(); Common.SetSession("News", News); Common.SetSession("Detail", Detail);
+                        Common.SetSession("News", News); Common.SetSession("Detail", Detail);
+                        }
+                        finally { User.Dispose(); }
                     }
                     return true;
                 }
@@ -265,8 +269,8 @@ namespace Ideas
             }
             else
             {
-                HttpContext.Current.Request.Cookies[Name].Value   = Value;
-                HttpContext.Current.Request.Cookies[Name].Expires = DateTime.Now.AddDays(14);
+                HttpContext.Current.Response.Cookies[Name].Value   = Value;
+                HttpContext.Current.Response.Cookies[Name].Expires = DateTime.Now.AddDays(14);
             }
         }
         public static string GetCookie(string Name)

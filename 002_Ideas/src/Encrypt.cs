@@ -71,13 +71,14 @@ namespace Ideas
             byte[] key = System.Text.Encoding.ASCII.GetBytes(EncryptKey);
             byte[] inputByteArray = Convert.FromBase64String(str);
             byte[] ret = new byte[inputByteArray.Length];
+            int count = 0, read;
 
             ICryptoTransform ct = des.CreateDecryptor(key, rgbIV);
             MemoryStream ms = new MemoryStream(inputByteArray);
             CryptoStream cs = new CryptoStream(ms, ct, CryptoStreamMode.Read);
             try
             {
-                cs.Read(ret, 0, ret.Length);
+                while ((read = cs.Read(ret, count, ret.Length - count)) > 0) count += read;
             }
             catch (System.Exception ex)
             {
@@ -93,7 +94,7 @@ namespace Ideas
                 catch
                 { }
             }
-            return EncodingMode.GetString(ret);
+            return EncodingMode.GetString(ret, 0, count);
         }
     }
 }

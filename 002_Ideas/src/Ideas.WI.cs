@@ -470,7 +470,7 @@ namespace Ideas
             if (Base.isNull(HttpContext.Current.Cache["Guide_Tags"]))
             {
                 if (od == null) od = new OleDB();
-                string sSQL = @"Select *, '" + Common.Local + "' as [Local] From DB_TAG Where Vouch>0 ";
+                string sSQL = @"Select Top " + Length + @" *, '" + Common.Local + "' as [Local] From DB_TAG Where Vouch>0 ";
                 HttpContext.Current.Cache.Add("Guide_Tags", od.ExecuteTable(sSQL), null, DateTime.Now.AddHours(12), TimeSpan.Zero, System.Web.Caching.CacheItemPriority.Normal, null);
             }
             if (List != null)
@@ -533,17 +533,18 @@ namespace Ideas
         /// <param name="List">列表控件</param>
         public void Output_Pick_Topic_Hots(int Length, Repeater List)
         {
-            // The cached rows are built with Topic_SQL for whichever user fills the cache. They
-            // are then served to every caller for two hours.
-            if (Base.isNull(HttpContext.Current.Cache["Pick_Topic_Hots"]))
+            // The cached rows are built with Topic_SQL, so they are kept under a key of that
+            // condition: each caller gets the rows its own condition allows, for two hours.
+            string Key = "Pick_Topic_Hots" + this.Topic_SQL(null);
+            if (Base.isNull(HttpContext.Current.Cache[Key]))
             {
                 if (od == null) od = new OleDB();
                 string sSQL = @"Select Top " + Length + @" ID, Title, Title_Html, JCount, RCount, VCount, ACount, PDate, RDate From DB_TOPIC Where (ParentID=0) " + this.Topic_SQL(null) + @" Order By JCount Desc, RCount Desc, ID Desc";
-                HttpContext.Current.Cache.Add("Pick_Topic_Hots", od.ExecuteTable(sSQL), null, DateTime.Now.AddHours(2), TimeSpan.Zero, System.Web.Caching.CacheItemPriority.Normal, null);
+                HttpContext.Current.Cache.Add(Key, od.ExecuteTable(sSQL), null, DateTime.Now.AddHours(2), TimeSpan.Zero, System.Web.Caching.CacheItemPriority.Normal, null);
             }
             if (List != null)
             {
-                DataTable D = (DataTable)HttpContext.Current.Cache["Pick_Topic_Hots"];
+                DataTable D = (DataTable)HttpContext.Current.Cache[Key];
                 List.DataSource = D;
                 List.DataBind();
             }
@@ -556,15 +557,16 @@ namespace Ideas
         /// <param name="List">列表控件</param>
         public void Output_Pick_Topic_News(int Length, Repeater List)
         {
-            if (Base.isNull(HttpContext.Current.Cache["Pick_Topic_News"]))
+            string Key = "Pick_Topic_News" + this.Topic_SQL(null);
+            if (Base.isNull(HttpContext.Current.Cache[Key]))
             {
                 if (od == null) od = new OleDB();
                 string sSQL = @"Select Top " + Length + @" ID, Title, Title_Html, JCount, RCount, VCount, ACount, PDate, RDate From DB_TOPIC Where (ParentID=0) " + this.Topic_SQL(null) + @" Order By PDate Desc, ID Desc";
-                HttpContext.Current.Cache.Add("Pick_Topic_News", od.ExecuteTable(sSQL), null, DateTime.Now.AddHours(2), TimeSpan.Zero, System.Web.Caching.CacheItemPriority.Normal, null);
+                HttpContext.Current.Cache.Add(Key, od.ExecuteTable(sSQL), null, DateTime.Now.AddHours(2), TimeSpan.Zero, System.Web.Caching.CacheItemPriority.Normal, null);
             }
             if (List != null)
             {
-                DataTable D = (DataTable)HttpContext.Current.Cache["Pick_Topic_News"];
+                DataTable D = (DataTable)HttpContext.Current.Cache[Key];
                 List.DataSource = D;
                 List.DataBind();
             }
@@ -610,9 +612,9 @@ namespace Ideas
             string Header = R.GetString("Header", Common.Local + @"/images/noheader_" + R.GetInt("Sex") + ".gif");
             // Sex 0 is shown as 男士, and any other value as 女士.
             string Sex = R.GetInt("Sex") == 0 ? "男士" : "女士";
-            // Only the years are subtracted, so someone whose birthday is still ahead this year
-            // counts one year older. Born December 2000, in January 2024 this gives 24.
-            string Age = (DateTime.Now.Year - R.GetDateTime("Birthday").Year).ToString();
+            // Full years: one less while this year's birthday is still ahead.
+            DateTime Birthday = R.GetDateTime("Birthday");
+            string Age = (DateTime.Now.Year - Birthday.Year - (Birthday.AddYears(DateTime.Now.Year - Birthday.Year) > DateTime.Now ? 1 : 0)).ToString();
             if (Detail != null)
             {
                 // Detail.Text is the format template: {0} header, {1} nick, {2} sex, {3} age, {4}

@@ -312,9 +312,11 @@ namespace Ideas
 
             Bitmap     bmp = new Bitmap(Photo.Width, Photo.Height);
             Graphics  Mark = Graphics.FromImage(bmp);
+            Font  FontName  = new Font("黑体", 14), FontUrl = new Font("MS Sans", 9);
+            SolidBrush Back = new SolidBrush(Color.Black);
 
-            SizeF SizeName  = Mark.MeasureString(Name, new Font("黑体", 14));
-            SizeF SizeUrl   = Mark.MeasureString(Url,  new Font("MS Sans", 9));
+            SizeF SizeName  = Mark.MeasureString(Name, FontName);
+            SizeF SizeUrl   = Mark.MeasureString(Url,  FontUrl);
             float NameWidth = SizeName.Width;
             float UrlWidth  = SizeUrl.Width;
             float CellWidth = NameWidth > UrlWidth ? NameWidth : UrlWidth;
@@ -322,10 +324,11 @@ namespace Ideas
 
             Mark.DrawImage(Photo, 0, 0, Photo.Width, Photo.Height);
             Mark.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
-            Mark.FillRectangle(new SolidBrush(Color.Black), 6, 6, CellWidth + 12, CellHeight);
+            Mark.FillRectangle(Back, 6, 6, CellWidth + 12, CellHeight);
 
-            Mark.DrawString(Name, new Font("黑体", 14),    Brushes.White, 12, 12);
-            Mark.DrawString(Url,  new Font("MS Sans", 9),  Brushes.White, 12, 32);
+            Mark.DrawString(Name, FontName, Brushes.White, 12, 12);
+            Mark.DrawString(Url,  FontUrl,  Brushes.White, 12, 32);
+            FontName.Dispose(); FontUrl.Dispose(); Back.Dispose();
             Mark.Dispose();
             Photo.Dispose();
 
@@ -338,7 +341,7 @@ namespace Ideas
         public static void PhotoRotate(string Virual, int Mode)
         {
             string Path = GetLocal(Virual);
-            Image  Image = Image.FromFile(Path);
+            Image  Image = Image.FromStream(new MemoryStream(File.ReadAllBytes(Path)));
             RotateFlipType Type;
 
             switch (Mode)
@@ -507,9 +510,12 @@ namespace Ideas
 
                 Bitmap bmp = new Bitmap(ZoomWidth, ZoomHeight);
                 Graphics Mark = Graphics.FromImage(bmp);
+                try
+                {
                 Mark.DrawImage(NewImage, new Rectangle(0, 0, ZoomWidth, ZoomHeight), new Rectangle(x, y, ImageWidth, ImageHeight), GraphicsUnit.Pixel);
                 bmp.Save(Path, System.Drawing.Imaging.ImageFormat.Jpeg);
-                Mark.Dispose(); bmp.Dispose(); NewImage.Dispose();
+                }
+                finally { Mark.Dispose(); bmp.Dispose(); NewImage.Dispose(); }
             }
         }
         /// <summary>

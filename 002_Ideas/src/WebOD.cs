@@ -411,10 +411,11 @@ namespace Ideas
         // 热门标签集合
         public DataTable Tag_Hot_Summary(int Length)
         {
-            string Sql = "Select *, ";
+            string Sql = "Select Top " + Length + " *, ";
             Sql += "(Select Count(*) From DB_TOPIC_TAG Where TagID=DB_TAG.ID) As TCount ";
             Sql += "From DB_TAG ";
             Sql += "Where Vouch>0 ";
+            Sql += "Order By (Select Count(*) From DB_TOPIC_TAG Where TagID=DB_TAG.ID) Desc, ID Desc";
             return od.ExecuteTable(Sql);
         }
     }

@@ -187,6 +187,8 @@ namespace IdeaWall.Tests
             string Page = q.Get("/topics/topic_detail.aspx?topicid=" + T);
             Assert.Contains("<div class=\"quite\">" + First + "</div>&nbsp; <br>" + Quote, Page);
             Assert.Contains("我要回复(2)", Page);
+            Reply(T, "<b onclick=\"show()\">加粗</b>", out _);
+            Assert.Contains("<b>加粗</b>", q.Get("/topics/topic_detail.aspx?topicid=" + T));
 
             Browser v = Post("禁回" + U(), S, out int V, "jvisit", "1");
             string NoReply = v.Get("/topics/topic_detail.aspx?topicid=" + V);
