@@ -152,7 +152,10 @@ namespace Ideas
                     HttpContext.Current.Response.Cookies.Add(MyCookie);
                 }
                 else
+                {
                     HttpContext.Current.Response.Cookies["IdeaWall_" + Name].Value = ProtectCookie(Name, Value);
+                    HttpContext.Current.Response.Cookies["IdeaWall_" + Name].Expires = DateTime.Now.AddDays(14);
+                }
             }
             else
                 HttpContext.Current.Response.Cookies["IdeaWall_" + Name].Expires = DateTime.Now.AddDays(-1);

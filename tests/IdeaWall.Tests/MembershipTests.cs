@@ -47,6 +47,10 @@ namespace IdeaWall.Tests
             foreach (Cookie c in b.Cookies.GetAllCookies())
                 if (c.Name.StartsWith("IdeaWall_")) Later.Cookies.Add(c);
             Assert.Contains("UIHeader_lPerson", Later.Get("/default.aspx"));
+            // logging in again keeps the remembered cookies lasting
+            b.Post("/service/user_action.aspx", "Command", "User_Logon", "email", "logon1@example.com", "password", "abc123", "remember", "1", "prevurl", "/topics/tags.aspx");
+            foreach (Cookie c in b.Cookies.GetAllCookies())
+                if (c.Name.StartsWith("IdeaWall_")) Assert.True(c.Expires > System.DateTime.Now.AddDays(1), c.Name);
 
             b.Get("/service/user_action.aspx?Command=User_Logout&prevurl=/topics/tags.aspx");
             Assert.Equal("/topics/tags.aspx", b.Location);
