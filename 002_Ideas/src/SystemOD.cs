@@ -772,7 +772,7 @@ namespace Ideas
 			string	SQL	;
 			string	title	=	OleDB._sf(Title);
 			string	color	=	OleDB._sf(Color);
-			string	html	=	title;
+			string	html	=	OleDB._sf(HttpUtility.HtmlEncode(Title));
 			string	mini	=	Base.isNull(Mini) ? "null" : "'"+OleDB._sf(Mini)+"'";
 			//如果文本修饰为加粗，则修饰文本
 			if(Blod ==1)html	=	"<b>" + html + "</b>";

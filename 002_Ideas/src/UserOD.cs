@@ -442,7 +442,7 @@ namespace Ideas
             if (isHtml) dt2 = dt2.Replace("  ", " &nbsp;").Replace("\r", "<br>");
             cmdText = "Insert Into DB_TOPIC ";
             cmdText += "([Title], [Title_Html], [Content], [UserID], [SortID], [ACount], [JLogin], [JVisit], [Mini]) ";
-            cmdText += "Values('" + dt1 + "', '" + dt1 + "', '" + dt2 + "', " + UserID + ", " + SortID + ", " + ACount + ", " + JLogin + ", " + JVisit + ", '" + OleDB._sf(MiniUrl) + "')";
+            cmdText += "Values('" + dt1 + "', '" + OleDB._sf(HttpUtility.HtmlEncode(Title)) + "', '" + dt2 + "', " + UserID + ", " + SortID + ", " + ACount + ", " + JLogin + ", " + JVisit + ", '" + OleDB._sf(MiniUrl) + "')";
             if (od.ExecuteQuery(cmdText) > 0)
             {
                 cmdText = "Select Max(ID) From DB_TOPIC Where UserID=" + UserID + "";
@@ -471,7 +471,7 @@ namespace Ideas
             string dt1 = OleDB._sf(Title);
             string dt2 = Base.isNull(Content) ? "" : Base.FilterHtml(Content);
             if (isHtml) dt2 = dt2.Replace("  ", " &nbsp;").Replace("\r", "<br>");
-            cmdText = "Insert Into DB_TOPIC ([Title], [Title_Html], [Content], [UserID], [ParentID]) Values('" + dt1 + "', '" + dt1 + "', '" + dt2 + "', " + UserID + ", " + ParentID + ")";
+            cmdText = "Insert Into DB_TOPIC ([Title], [Title_Html], [Content], [UserID], [ParentID]) Values('" + dt1 + "', '" + OleDB._sf(HttpUtility.HtmlEncode(Title)) + "', '" + dt2 + "', " + UserID + ", " + ParentID + ")";
             if (od.ExecuteQuery(cmdText) > 0)
             {
                 cmdText = "Update DB_TOPIC Set [RCount]=[RCount]+1, [RDate]=Now() Where ID=" + ParentID + "";

@@ -62,6 +62,13 @@ namespace IdeaWall.Tests
             Post(Title, Sort("开放" + U()), out _);
             Browser g = Site.Browser();
             Assert.Contains(Title, g.Get("/topics/default.aspx?orderby=PDate+Desc"));
+            // a title with markup shows as text in the list and on the topic
+            string Marked = "<i>标记" + U() + "</i>";
+            Post(Marked, Sort("标记类" + U()), out int M);
+            string List = g.Get("/topics/default.aspx?orderby=PDate+Desc"), Detail = g.Get("/topics/topic_detail.aspx?topicid=" + M);
+            Assert.Contains(System.Net.WebUtility.HtmlEncode(Marked), List);
+            Assert.DoesNotContain(Marked, List);
+            Assert.Contains("<span id=\"hTitle\"> " + System.Net.WebUtility.HtmlEncode(Marked) + "</span>", Detail);
 
             string Today = DateTime.Now.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
             Match m = Regex.Match(g.Get("/topics/calendar.aspx"), "href=\"date," + Regex.Escape(Today) + "\\.aspx\"> <font>\\d+ 日</font> <br> 主题\\((\\d+)\\)");

@@ -82,9 +82,9 @@ namespace IdeaWall.controls {
                 pNick.Text = Server.HtmlEncode(r.GetString("Nick"));
                 // Sex 0 shows 男士; every other value shows 女士.
                 pSex.Text = r.GetInt("Sex") == 0 ? "男士" : "女士";
-                // Age is current year minus birth year, ignoring month and day. It stays the same
-                // for the whole calendar year.
-                pAge.Text = (DateTime.Now.Year - r.GetDateTime("Birthday").Year).ToString();
+                // Age in full years: one less while this year's birthday is still ahead.
+                DateTime b = r.GetDateTime("Birthday");
+                pAge.Text = (DateTime.Now.Year - b.Year - (b.AddYears(DateTime.Now.Year - b.Year) > DateTime.Now ? 1 : 0)).ToString();
                 pGrade.Text = r.GetString("Grade");
                 pGradeTopics.NavigateUrl = "~/Topics/Grade," + r.GetInt("GradeID") + ".aspx";
                 pPopem.Text = p == 0 ? "普通用户" : p == 1 ? "普通管理员" : "系统管理员";

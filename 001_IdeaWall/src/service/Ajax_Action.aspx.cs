@@ -78,7 +78,8 @@ public class Ajax_Action : System.Web.UI.Page
 		u_ID=rd.GetString("ID");
 		u_Nick=rd.GetString("Nick","匿名");
 		u_Sex=(rd.GetInt("Sex",0)==1?"女士":"男士");
-		u_Age=(DateTime.Now.Year-rd.GetDateTime("Birthday").Year).ToString();
+		DateTime b=rd.GetDateTime("Birthday");
+		u_Age=(DateTime.Now.Year-b.Year-(b.AddYears(DateTime.Now.Year-b.Year)>DateTime.Now ? 1 : 0)).ToString();
 		u_Last=rd.GetString("Last");
 		u_Grade=rd.GetString("Grade");
 		
