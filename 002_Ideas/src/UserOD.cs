@@ -230,7 +230,7 @@ namespace Ideas
             Encrypt en = new Encrypt();
             string cmdText;
             string dt1 = OleDB._sf(Email);
-            string dt2 = User_Email_To_Nick(Email);
+            string dt2 = OleDB._sf(User_Email_To_Nick(Email));
             string dt3 = en.EncryptString(Password);
             string dt4 = OleDB._sf(Nick);
             object dt5 = Base.isNull(Birthday) ? (object)DBNull.Value : Base.toDateTime(Birthday, DateTime.Now);

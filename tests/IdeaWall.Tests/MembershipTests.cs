@@ -23,6 +23,7 @@ namespace IdeaWall.Tests
             Assert.Equal("0", b.Get("/service/user_action.aspx?Command=User_Exists&email=join1@example.com"));
             Assert.Contains("电子信箱已被注册", b.Post("/member/save.aspx?Result=Invite_Join", "email", "join1@example.com", "password", "x1", "nick", "Again", "sex", "0", "birthday", ""));
             Assert.Equal("1", Site.Sql("Select Count(*) From DB_USER Where Email='join1@example.com'"));
+            Assert.Contains("新用户注册成功", b.Post("/member/save.aspx?Result=Invite_Join", "email", "o'brien@example.com", "password", "abc123", "nick", "OBrien", "sex", "0", "birthday", "1990-01-01"));
 
             b.Post("/member/save.aspx?Result=Invite_Join", "email", "join2@example.com", "password", "abc123", "nick", "Jo's", "sex", "0", "birthday", "1992-03-04");
             Assert.Equal("Jo's|1992-03-04", Site.Sql("Select Nick, date(Birthday) From DB_USER Where Email='join2@example.com'"));
