@@ -236,7 +236,7 @@ namespace Ideas
 			if (x != Math.Ceiling(x)) x =  Math.Ceiling(x);
 			
 			//构建分页
-			int NumStart = Convert.ToInt32( Math.Floor( (double) ((PageID - 1) / 10 * 10) ) );
+			int NumStart = (PageID - 1) / 10 * 10;
 			int NumEnd = NumStart + 10;
 			
 			DataQuery.Pages.BeginInit();

@@ -185,10 +185,10 @@ namespace Ideas
 			else
 			{
 				string	extension	=	Photo.GetExtension(ImageFile.FileName);
-				string	nix	=	Photo.MakeNewFilename(extension);
-				string	fix	=	Common.Local+"/uploads/"+nix;
-				Photo.PhotoSaveAs(fix, 96, 96, ImageFile, 0);
-				img	=	"'"+fix+"'";
+				string	newFilename	=	Photo.MakeNewFilename(extension);
+				string	icon	=	Common.Local+"/uploads/"+newFilename;
+				Photo.PhotoSaveAs(icon, 96, 96, ImageFile, 0);
+				img	=	"'"+icon+"'";
 			}
 			SQL	=	"Insert Into DB_SORT([Name], [Remark], [Icon], [ParentID]) ";
 			SQL	+=	"Values('"+OleDB._sf(Name)+"', ";
@@ -231,11 +231,11 @@ namespace Ideas
 			else
 			{
 				string	extension	=	Photo.GetExtension(ImageFile.FileName);
-				string	nix	=	Photo.MakeNewFilename(extension);
-				string	fix	=	Common.Local+"/uploads/"+nix;
+				string	newFilename	=	Photo.MakeNewFilename(extension);
+				string	icon	=	Common.Local+"/uploads/"+newFilename;
 				Photo.FileDelete(row.GetString("Icon"));
-				Photo.PhotoSaveAs(fix, 96, 96, ImageFile, 0);
-				img	=	"'"+fix+"'";
+				Photo.PhotoSaveAs(icon, 96, 96, ImageFile, 0);
+				img	=	"'"+icon+"'";
 			}
 			
 			SQL	=	"Select * From DB_SORT Where ID="+ParentID+"";
@@ -421,10 +421,10 @@ namespace Ideas
 			else
 			{
 				string	extension	=	Photo.GetExtension(ImageFile.FileName);
-				string	nix	=	Photo.MakeNewFilename(extension);
-				string	fix	=	Common.Local+"/uploads/"+nix;
-				Photo.PhotoSaveAs(fix, 96, 96, ImageFile, 0);
-				img	=	"'"+fix+"'";
+				string	newFilename	=	Photo.MakeNewFilename(extension);
+				string	icon	=	Common.Local+"/uploads/"+newFilename;
+				Photo.PhotoSaveAs(icon, 96, 96, ImageFile, 0);
+				img	=	"'"+icon+"'";
 			}
 			
 			SQL	=	"Insert Into DB_GRADE ([Name], [Remark], [Icon]) Values('"+OleDB._sf(Name)+"','"+OleDB._sf(Remark)+"', "+img+") ";
@@ -454,11 +454,11 @@ namespace Ideas
 			else
 			{
 				string	extension	=	Photo.GetExtension(ImageFile.FileName);
-				string	nix	=	Photo.MakeNewFilename(extension);
-				string	fix	=	Common.Local+"/uploads/"+nix;
+				string	newFilename	=	Photo.MakeNewFilename(extension);
+				string	icon	=	Common.Local+"/uploads/"+newFilename;
 				Photo.FileDelete(row.GetString("Icon"));
-				Photo.PhotoSaveAs(fix, 96, 96, ImageFile, 0);
-				img	=	"'"+fix+"'";
+				Photo.PhotoSaveAs(icon, 96, 96, ImageFile, 0);
+				img	=	"'"+icon+"'";
 			}
 			
 			SQL	=	"Update DB_GRADE Set [Name]='"+OleDB._sf(Name)+"', [Remark]='"+OleDB._sf(Remark)+"', [Icon]="+img+" Where ID="+ID+" ";
@@ -601,11 +601,11 @@ namespace Ideas
 			if(ImageFile != null && !Base.isNull(ImageFile.FileName))
 			{
 				string	extension	=	Photo.GetExtension(ImageFile.FileName);
-				string	nix	=	Photo.MakeNewFilename(extension);
-				string	fix	=	Common.Local+"/uploads/"+nix;
+				string	newFilename	=	Photo.MakeNewFilename(extension);
+				string	header	=	Common.Local+"/uploads/"+newFilename;
 				Photo.FileDelete(row.GetString("Header"));
-				Photo.PhotoSaveAs(fix, 96, 96, ImageFile, 0);
-				SQL	+=	"[Header]='"+fix+"', ";
+				Photo.PhotoSaveAs(header, 96, 96, ImageFile, 0);
+				SQL	+=	"[Header]='"+header+"', ";
 			}
 			
 			SQL	+=	"[Mood]='"+OleDB._sf(Mood)+"', ";

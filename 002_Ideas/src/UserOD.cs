@@ -151,7 +151,7 @@ namespace Ideas
         public bool User_Modify_Base(int UserID, string Nick, string Sex, string Birthday, string Mood, HttpPostedFile ImageFile)
         {
             string sql = "Select Header From DB_USER Where ID=" + UserID + "";
-            object dt2 = Base.isNull(Birthday) ? (object)DBNull.Value : Base.toDateTime(Birthday, DateTime.Now);
+            object birthday = Base.isNull(Birthday) ? (object)DBNull.Value : Base.toDateTime(Birthday, DateTime.Now);
             string losthead = Base.toString(od.ExecuteScalar(sql), "");
             if (ImageFile != null && !Base.isNull(ImageFile.FileName))
             {
@@ -169,7 +169,7 @@ namespace Ideas
             sql += "\t\t[Header]='" + OleDB._sf(losthead) + "', ";
             sql += "\t\t[Birthday]=?  ";
             sql += "Where ID=" + UserID + "";
-            if (od.ExecuteQuery(sql, dt2) > 0)
+            if (od.ExecuteQuery(sql, birthday) > 0)
             {
                 Common.SetSessionItem("Nick", Nick);
                 Common.SetSessionItem("Sex", Sex);
@@ -229,16 +229,16 @@ namespace Ideas
         {
             Encrypt en = new Encrypt();
             string cmdText;
-            string dt1 = OleDB._sf(Email);
-            string dt2 = OleDB._sf(User_Email_To_Nick(Email));
-            string dt3 = en.EncryptString(Password);
-            string dt4 = OleDB._sf(Nick);
-            object dt5 = Base.isNull(Birthday) ? (object)DBNull.Value : Base.toDateTime(Birthday, DateTime.Now);
+            string email = OleDB._sf(Email);
+            string member = OleDB._sf(User_Email_To_Nick(Email));
+            string ePas = en.EncryptString(Password);
+            string nick = OleDB._sf(Nick);
+            object birthday = Base.isNull(Birthday) ? (object)DBNull.Value : Base.toDateTime(Birthday, DateTime.Now);
             if (Base.toBool(Base.GetConfig("onlyInvite"), false))
-                cmdText = "Update DB_USER Set [Password]='" + dt3 + "', [Member]='" + dt2 + "', [Nick]='" + dt4 + "', [Sex]=" + Sex + ", [Birthday]=? Where Email='" + dt1 + "'";
+                cmdText = "Update DB_USER Set [Password]='" + ePas + "', [Member]='" + member + "', [Nick]='" + nick + "', [Sex]=" + Sex + ", [Birthday]=? Where Email='" + email + "'";
             else
-                cmdText = "Insert Into DB_USER ([Email], [Password], [Member], [Nick], [Sex], [Birthday]) Values('" + dt1 + "', '" + dt3 + "','" + dt2 + "','" + dt4 + "'," + Sex + ",?)";
-            if (od.ExecuteQuery(cmdText, dt5) > 0)
+                cmdText = "Insert Into DB_USER ([Email], [Password], [Member], [Nick], [Sex], [Birthday]) Values('" + email + "', '" + ePas + "','" + member + "','" + nick + "'," + Sex + ",?)";
+            if (od.ExecuteQuery(cmdText, birthday) > 0)
             {
                 //刷新留言
                 Usernews_Response();
@@ -260,9 +260,9 @@ namespace Ideas
         {
             Guid gID = Guid.NewGuid();
             string cmdText = "Select ID, Member From DB_USER Where Email='" + OleDB._sf(Email) + "'";
-            Record drO = od.ExecuteRecord(cmdText);
-            if (drO.GetInt("ID") > 0)
-                if (Base.isNull(drO["Member"]))
+            Record drUser = od.ExecuteRecord(cmdText);
+            if (drUser.GetInt("ID") > 0)
+                if (Base.isNull(drUser["Member"]))
                     cmdText = "Update DB_USER Set [Code]='" + gID + "' Where Email='" + OleDB._sf(Email) + "'";
                 else
                     cmdText = "Update DB_USER Set [Code]='" + gID + "' Where ID<0";
@@ -283,10 +283,10 @@ namespace Ideas
         public DataQuery User_Invite_Summary(int UserID, int PageSize)
         {
             string cmdText, cmdCount;
-            int iCuur = Base.toInt(HttpContext.Current.Request.Params["pageid"], 1);
+            int pageID = Base.toInt(HttpContext.Current.Request.Params["pageid"], 1);
             cmdCount = "Select Count(*) From DB_USER Where InviteID=" + UserID + " ";
             cmdText = "Select * From DB_USER Where InviteID=" + UserID + " Order By First Desc";
-            return od.ExecuteDataSet(cmdText, cmdCount, iCuur, PageSize);
+            return od.ExecuteDataSet(cmdText, cmdCount, pageID, PageSize);
         }
 
         /// <summary>
@@ -380,32 +380,32 @@ namespace Ideas
             cmdText = "Delete From DB_TOPIC_TAG Where TopicID=" + TopicID;
             od.ExecuteQuery(cmdText);
             int i, tagID;
-            string foo = Tags.Trim().Replace(" ", ",").Replace("　", ",");
-            string[] tAgs = foo.Split(Convert.ToChar(","));
-            for (i = 0; i < tAgs.Length; i++)
-                if (!Base.isNull(tAgs[i]))
+            string tagList = Tags.Trim().Replace(" ", ",").Replace("　", ",");
+            string[] tagNames = tagList.Split(Convert.ToChar(","));
+            for (i = 0; i < tagNames.Length; i++)
+                if (!Base.isNull(tagNames[i]))
                 {
                     //查询是否已经存在标签
-                    cmdText = "Select ID From DB_TAG Where Name='" + OleDB._sf(tAgs[i].Trim()) + "'";
+                    cmdText = "Select ID From DB_TAG Where Name='" + OleDB._sf(tagNames[i].Trim()) + "'";
                     tagID = od.ExecuteInt(cmdText);
                     if (tagID == 0)
                     {
                         //标签表
-                        cmdText = "Insert Into DB_TAG ([Name]) Values('" + OleDB._sf(tAgs[i].Trim()) + "')";
+                        cmdText = "Insert Into DB_TAG ([Name]) Values('" + OleDB._sf(tagNames[i].Trim()) + "')";
                         od.ExecuteQuery(cmdText);
 
-                        cmdText = "Select ID From DB_TAG Where Name='" + OleDB._sf(tAgs[i].Trim()) + "'";
+                        cmdText = "Select ID From DB_TAG Where Name='" + OleDB._sf(tagNames[i].Trim()) + "'";
                         tagID = od.ExecuteInt(cmdText);
                     }
                     if (tagID > 0)
                     {
                         //关系表
                         cmdText = "Insert Into DB_TOPIC_TAG ([TopicID],[TagID], [UserID], [TagName], [TopicName]) Values("
-                            + TopicID + "," + tagID + ", " + UserID + ", '" + OleDB._sf(tAgs[i].Trim()) + "', '" + OleDB._sf(Title) + "')";
+                            + TopicID + "," + tagID + ", " + UserID + ", '" + OleDB._sf(tagNames[i].Trim()) + "', '" + OleDB._sf(Title) + "')";
                         od.ExecuteQuery(cmdText);
                     }
                 }
-            cmdText = "Update DB_TOPIC Set [Tags]='" + OleDB._sf(foo) + "' Where ID=" + TopicID + "";
+            cmdText = "Update DB_TOPIC Set [Tags]='" + OleDB._sf(tagList) + "' Where ID=" + TopicID + "";
             return od.ExecuteResult(cmdText);
         }
 
@@ -437,12 +437,12 @@ namespace Ideas
         public bool Topic_Entry(int UserID, string Title, string Content, bool isHtml, int SortID, int ACount, string MiniUrl, int JLogin, int JVisit, string Tags)
         {
             string cmdText;
-            string dt1 = OleDB._sf(Title);
-            string dt2 = Base.isNull(Content) ? "" : Base.FilterHtml(Content);
-            if (isHtml) dt2 = dt2.Replace("  ", " &nbsp;").Replace("\r", "<br>");
+            string title = OleDB._sf(Title);
+            string content = Base.isNull(Content) ? "" : Base.FilterHtml(Content);
+            if (isHtml) content = content.Replace("  ", " &nbsp;").Replace("\r", "<br>");
             cmdText = "Insert Into DB_TOPIC ";
             cmdText += "([Title], [Title_Html], [Content], [UserID], [SortID], [ACount], [JLogin], [JVisit], [Mini]) ";
-            cmdText += "Values('" + dt1 + "', '" + OleDB._sf(HttpUtility.HtmlEncode(Title)) + "', '" + dt2 + "', " + UserID + ", " + SortID + ", " + ACount + ", " + JLogin + ", " + JVisit + ", '" + OleDB._sf(MiniUrl) + "')";
+            cmdText += "Values('" + title + "', '" + OleDB._sf(HttpUtility.HtmlEncode(Title)) + "', '" + content + "', " + UserID + ", " + SortID + ", " + ACount + ", " + JLogin + ", " + JVisit + ", '" + OleDB._sf(MiniUrl) + "')";
             if (od.ExecuteQuery(cmdText) > 0)
             {
                 cmdText = "Select Max(ID) From DB_TOPIC Where UserID=" + UserID + "";
@@ -468,10 +468,10 @@ namespace Ideas
         public bool Topic_Reply(int UserID, int ParentID, string Title, string Content, bool isHtml)
         {
             string cmdText;
-            string dt1 = OleDB._sf(Title);
-            string dt2 = Base.isNull(Content) ? "" : Base.FilterHtml(Content);
-            if (isHtml) dt2 = dt2.Replace("  ", " &nbsp;").Replace("\r", "<br>");
-            cmdText = "Insert Into DB_TOPIC ([Title], [Title_Html], [Content], [UserID], [ParentID]) Values('" + dt1 + "', '" + OleDB._sf(HttpUtility.HtmlEncode(Title)) + "', '" + dt2 + "', " + UserID + ", " + ParentID + ")";
+            string title = OleDB._sf(Title);
+            string content = Base.isNull(Content) ? "" : Base.FilterHtml(Content);
+            if (isHtml) content = content.Replace("  ", " &nbsp;").Replace("\r", "<br>");
+            cmdText = "Insert Into DB_TOPIC ([Title], [Title_Html], [Content], [UserID], [ParentID]) Values('" + title + "', '" + OleDB._sf(HttpUtility.HtmlEncode(Title)) + "', '" + content + "', " + UserID + ", " + ParentID + ")";
             if (od.ExecuteQuery(cmdText) > 0)
             {
                 cmdText = "Update DB_TOPIC Set [RCount]=[RCount]+1, [RDate]=Now() Where ID=" + ParentID + "";
@@ -593,7 +593,7 @@ namespace Ideas
         public DataQuery Topic_Summary(string Key, int UserID, string Order, int PageSize)
         {
             string cmdText, cmdCount;
-            int iCuur = Base.toInt(HttpContext.Current.Request.Params["pageid"], 1);
+            int pageID = Base.toInt(HttpContext.Current.Request.Params["pageid"], 1);
             cmdCount = "Select Count(*) From DB_TOPIC Where ParentID=0 And UserID=" + UserID + " ";
             cmdText = "Select * ";
             cmdText += "From DB_TOPIC Where ParentID=0 And UserID=" + UserID + " ";
@@ -603,7 +603,7 @@ namespace Ideas
                 cmdText = cmdText + " And Title Like '%" + OleDB._sf(Key.Replace(" ", "%")) + "%' ";
             }
             cmdText = cmdText + "Order By " + ToOrder(Order);
-            return od.ExecuteDataSet(cmdText, cmdCount, iCuur, PageSize);
+            return od.ExecuteDataSet(cmdText, cmdCount, pageID, PageSize);
         }
 
         /// <summary>
@@ -617,7 +617,7 @@ namespace Ideas
         public DataQuery Reply_Summary(string Key, int UserID, string Order, int PageSize)
         {
             string cmdText, cmdCount;
-            int iCuur = Base.toInt(HttpContext.Current.Request.Params["pageid"], 1);
+            int pageID = Base.toInt(HttpContext.Current.Request.Params["pageid"], 1);
             cmdCount = "Select Count(*) From DB_TOPIC Where ParentID=0 And Exists(Select * From DB_TOPIC A Where A.ParentID=DB_TOPIC.ID And A.UserID=" + UserID + ") ";
             cmdText = "Select *, ";
             cmdText += "(Select Count(*) From DB_TOPIC B Where B.ParentID=DB_TOPIC.ID And B.UserID=" + UserID + ") As IRCount ";
@@ -629,7 +629,7 @@ namespace Ideas
                 cmdText = cmdText + " And Title Like '%" + OleDB._sf(Key.Replace(" ", "%")) + "%' ";
             }
             cmdText = cmdText + "Order By " + ToOrder(Order);
-            return od.ExecuteDataSet(cmdText, cmdCount, iCuur, PageSize);
+            return od.ExecuteDataSet(cmdText, cmdCount, pageID, PageSize);
         }
 
         /// <summary>
@@ -764,7 +764,7 @@ namespace Ideas
         public DataQuery Special_Summary(string Key, int UserID, string Order, int PageSize)
         {
             string cmdText, cmdCount;
-            int iCuur = Base.toInt(HttpContext.Current.Request.Params["pageid"], 1);
+            int pageID = Base.toInt(HttpContext.Current.Request.Params["pageid"], 1);
             cmdCount = "Select Count(*) From DB_SPECIAL Where UserID=" + UserID + " ";
             cmdText = "Select * ";
             cmdText += "From DB_SPECIAL Where UserID=" + UserID + " ";
@@ -774,7 +774,7 @@ namespace Ideas
                 cmdText = cmdText + " And Name Like '%" + OleDB._sf(Key.Replace(" ", "%")) + "%' ";
             }
             cmdText = cmdText + "Order By " + ToOrder(Order);
-            return od.ExecuteDataSet(cmdText, cmdCount, iCuur, PageSize);
+            return od.ExecuteDataSet(cmdText, cmdCount, pageID, PageSize);
         }
 
         /// <summary>
@@ -802,10 +802,10 @@ namespace Ideas
         public bool File_Upload(string Name, string Normal, string Mini, string Extension, long Length)
         {
             string cmdText;
-            string dt5 = Base.isNull(Mini) ? "null" : "'" + OleDB._sf(Mini) + "'";
+            string mini = Base.isNull(Mini) ? "null" : "'" + OleDB._sf(Mini) + "'";
             cmdText = "insert into DB_USER_FILE ";
             cmdText += "([UserID], [Name], [Normal], [Mini], [Extension], [Length]) ";
-            cmdText += "Values(" + Current_ID + ", '" + OleDB._sf(Name) + "', '" + OleDB._sf(Normal) + "', " + dt5 + ", '" + OleDB._sf(Extension) + "'," + Length + ")";
+            cmdText += "Values(" + Current_ID + ", '" + OleDB._sf(Name) + "', '" + OleDB._sf(Normal) + "', " + mini + ", '" + OleDB._sf(Extension) + "'," + Length + ")";
             return od.ExecuteResult(cmdText);
         }
 
@@ -865,7 +865,7 @@ namespace Ideas
         public DataQuery File_Summary(string Key, int UserID, string Order, int PageSize)
         {
             string cmdText, cmdCount;
-            int iCuur = Base.toInt(HttpContext.Current.Request.Params["pageid"], 1);
+            int pageID = Base.toInt(HttpContext.Current.Request.Params["pageid"], 1);
             cmdCount = "Select Count(*) From DB_USER_FILE Where UserID=" + UserID + " ";
             cmdText = "Select * ";
             cmdText += "From DB_USER_FILE Where UserID=" + UserID + " ";
@@ -875,7 +875,7 @@ namespace Ideas
                 cmdText = cmdText + " And Name Like '%" + OleDB._sf(Key.Replace(" ", "%")) + "%' ";
             }
             cmdText = cmdText + "Order By " + ToOrder(Order);
-            return od.ExecuteDataSet(cmdText, cmdCount, iCuur, PageSize);
+            return od.ExecuteDataSet(cmdText, cmdCount, pageID, PageSize);
         }
 
         /// <summary>
@@ -890,7 +890,7 @@ namespace Ideas
             string cmdText, cmdCount;
             string iImage = "'jpeg','jpg','gif','bmp','png'";
             string iMedia = "'rm','ra','ram','mp3','mpeg','wmv','wma','flv','swf','asf'";
-            int iCuur = Base.toInt(HttpContext.Current.Request.Params["pageid"], 1);
+            int pageID = Base.toInt(HttpContext.Current.Request.Params["pageid"], 1);
             cmdCount = "Select Count(*) From DB_USER_FILE Where UserID=" + UserID + " ";
             cmdText = "Select * ";
             cmdText += "From DB_USER_FILE Where UserID=" + UserID + " ";
@@ -906,7 +906,7 @@ namespace Ideas
                     break;
             }
             cmdText = cmdText + "Order By Date Desc";
-            return od.ExecuteDataSet(cmdText, cmdCount, iCuur, PageSize);
+            return od.ExecuteDataSet(cmdText, cmdCount, pageID, PageSize);
         }
 
         /// <summary>
@@ -985,7 +985,7 @@ namespace Ideas
         public DataQuery Message_Summary(string Key, int UserID, int PageSize)
         {
             string cmdText, cmdCount;
-            int iCuur = Base.toInt(HttpContext.Current.Request.Params["pageid"], 1);
+            int pageID = Base.toInt(HttpContext.Current.Request.Params["pageid"], 1);
             cmdText = "From DB_USER_MESSAGE ";
             cmdText += "Where RecvID=" + UserID + " ";
             if (!Base.isNull(Key))
@@ -993,7 +993,7 @@ namespace Ideas
             cmdCount = "Select Count(*) " + cmdText;
             cmdText = "Select *, (Select Nick From DB_USER Where ID=DB_USER_MESSAGE.SendID) As Send  " + cmdText;
             cmdText += "Order By PDate Desc ";
-            return od.ExecuteDataSet(cmdText, cmdCount, iCuur, PageSize);
+            return od.ExecuteDataSet(cmdText, cmdCount, pageID, PageSize);
         }
 
         /// <summary>
