@@ -18,10 +18,10 @@ namespace IdeaWall.controls {
 		{
 			// TopicID falls back to 0 when absent or not a number. The related-idea and
 			// same-author lists are still requested with that value.
-			int d=Base.toInt(Request.Params["TopicID"],0);
+			int topicID=Base.toInt(Request.Params["TopicID"],0);
 			WI dta = new WI();
-			dta.Output_Topic_Same(10,d,rSameTopic);
-			dta.Output_Topic_Author(10,d,rUserTopic);
+			dta.Output_Topic_Same(10,topicID,rSameTopic);
+			dta.Output_Topic_Author(10,topicID,rUserTopic);
 			dta.Output_Pick_User_News(10,rUserNews);
 			dta.Dispose();
 		}

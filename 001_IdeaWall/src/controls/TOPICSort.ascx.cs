@@ -20,9 +20,9 @@ namespace IdeaWall.controls {
 		{
 			// sortid falls back to 0 and only drives the sub-category list. The hot, new and
 			// new-member lists are site-wide, ten rows each, and all share one WI instance.
-			int s=Base.toInt(Request.Params["sortid"],0);
+			int sortID=Base.toInt(Request.Params["sortid"],0);
 			WI dta = new WI();
-			dta.Output_Topic_Sort(s,rSubSorts);
+			dta.Output_Topic_Sort(sortID,rSubSorts);
 			dta.Output_Pick_Topic_Hots(10,rTopicHot);
 			dta.Output_Pick_Topic_News(10,rTopicNews);			
 			dta.Output_Pick_User_News(10,rUserNews);

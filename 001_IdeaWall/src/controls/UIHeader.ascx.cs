@@ -51,8 +51,8 @@ namespace IdeaWall.controls {
 			if (Common.Logon){
 				// Any PopemID above 0 shows the manage link. Its absence or a non-number counts as
 				// 0.
-				int d=Base.toInt(Common.GetSessionItem("PopemID"),0);
-                int u1 = Base.toInt(Common.GetSession("News", true), 0);
+				int popemID=Base.toInt(Common.GetSessionItem("PopemID"),0);
+                int news = Base.toInt(Common.GetSession("News", true), 0);
 				// & becomes | so the whole current URL fits in one prevurl value. Otherwise its
 				// parameters would be read as parameters of the target page.
 				string url=Request.RawUrl.Replace("&","|");
@@ -60,22 +60,22 @@ namespace IdeaWall.controls {
 				lPerson.Visible=true;
 				lMember.Visible=false;
 				pNick.Text=Server.HtmlEncode(Common.GetSessionItem("Nick"));
-				hManage.Visible=(d>0);
+				hManage.Visible=(popemID>0);
                 // An unread count above 0 is shown in red and bold; 3 gives 收件箱(3) in red. A count
                 // of 0 is plain.
-                myMessages.Text = u1 > 0 ? "<font color=#ff0000>收件箱<b>(" + u1 + ")</b></font>" : "收件箱(" + u1 + ")";
+                myMessages.Text = news > 0 ? "<font color=#ff0000>收件箱<b>(" + news + ")</b></font>" : "收件箱(" + news + ")";
                 myQuit.NavigateUrl = Common.Local+"/service/user_action.aspx?Command=User_Logout&prevurl="+url+"";
 			}else{
 				// When onlyInvite is true, the join link reads as contact-the-administrator
 				// instead of register.
-				bool onlymembers=Base.toBool(Base.GetConfig("onlyInvite"),false);
+				bool onlyInvite=Base.toBool(Base.GetConfig("onlyInvite"),false);
 				string url=Request.RawUrl.Replace("&","|");
 				
 				lPerson.Visible=false;
 				lMember.Visible=true;
 				hManage.Visible=false;
 				mLogin.NavigateUrl=Common.Local+"/member/login.aspx?prevurl="+url+"";
-				mJoin.Text=(onlymembers)?"联系管理员":"注册";
+				mJoin.Text=(onlyInvite)?"联系管理员":"注册";
 			}
 			// A pending action result is shown once, then the flag is cleared so a reload does not
 			// repeat it.

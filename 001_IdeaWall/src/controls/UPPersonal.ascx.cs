@@ -72,7 +72,7 @@ namespace IdeaWall.controls {
                 Record r = Common.GetCurrentUser();
                 // PopemID 0 is an ordinary user and 1 an ordinary administrator. Every other value
                 // is shown as system administrator.
-                int p = r.GetInt("PopemID");
+                int popemID = r.GetInt("PopemID");
                 // The default avatar is picked by sex code; Sex 1 gives /images/noheader_1.gif. It
                 // is used when the record has no Header.
                 string hd = Common.Local + "/images/noheader_" + r.GetInt("Sex") + ".gif";
@@ -87,7 +87,7 @@ namespace IdeaWall.controls {
                 pAge.Text = (DateTime.Now.Year - b.Year - (b.AddYears(DateTime.Now.Year - b.Year) > DateTime.Now ? 1 : 0)).ToString();
                 pGrade.Text = r.GetString("Grade");
                 pGradeTopics.NavigateUrl = "~/Topics/Grade," + r.GetInt("GradeID") + ".aspx";
-                pPopem.Text = p == 0 ? "普通用户" : p == 1 ? "普通管理员" : "系统管理员";
+                pPopem.Text = popemID == 0 ? "普通用户" : popemID == 1 ? "普通管理员" : "系统管理员";
                 pLast.Text = r.GetString("Last");
                 pMood.Text = Server.HtmlEncode(r.GetString("Mood"));
                 pTCount.Text = r.GetString("TCount");

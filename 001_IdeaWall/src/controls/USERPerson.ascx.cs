@@ -16,10 +16,10 @@ namespace IdeaWall.controls {
 		{
 			// userid falls back to 0. Both the profile detail and up to 20 specials are fetched
 			// for that id.
-			int d=Base.toInt(Request.Params["userid"],0);
+			int userID=Base.toInt(Request.Params["userid"],0);
 			WI dta = new WI();
-			dta.Output_User_Person(d,tDetail);
-			dta.Output_User_Special(20,d,rSpecials);
+			dta.Output_User_Person(userID,tDetail);
+			dta.Output_User_Special(20,userID,rSpecials);
 			dta.Dispose();
 		}
 		

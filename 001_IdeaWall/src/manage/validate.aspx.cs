@@ -19,11 +19,11 @@ namespace IdeaWall.manage {
                 char[] content = { 'a','b','c','d','e','f','g','h','i','j','k','l','m',
 		                        'n','o','p','q','r','s','t','u','v','w','x','y','z',
 		                        '1','2','3','4','5','6','7','8','9','0'};
-                string str = "";
+                string code = "";
                 byte[] randomBytes = new byte[4];
-                using (RNGCryptoServiceProvider num = new RNGCryptoServiceProvider()) num.GetBytes(randomBytes);
-                for (int i = 0; i < 4; i++) str += content[randomBytes[i] % content.Length];
-                Session["ValidateCode"] = str;
+                using (RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider()) rng.GetBytes(randomBytes);
+                for (int i = 0; i < 4; i++) code += content[randomBytes[i] % content.Length];
+                Session["ValidateCode"] = code;
                 if (Session["ValidateCode"].ToString() != "") {
                     Bitmap bitmap = new Bitmap(60, 21);
                     Graphics graphics = Graphics.FromImage(bitmap);

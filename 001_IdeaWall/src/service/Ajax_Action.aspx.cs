@@ -1,5 +1,18 @@
 namespace IdeaWall.service
-{using System; using System.Collections; using System.ComponentModel; using System.Data; using System.Drawing; using System.Web; using Ideas; using IdeaUpload; using System.Web.SessionState; using System.Web.UI; using System.Web.UI.WebControls; using System.Web.UI.HtmlControls; /// <summary>
+{
+	using System;
+	using System.Collections;
+	using System.ComponentModel;
+	using System.Data;
+	using System.Drawing;
+	using System.Web;
+	using Ideas;
+	using IdeaUpload;
+	using System.Web.SessionState;
+	using System.Web.UI;
+	using System.Web.UI.WebControls;
+	using System.Web.UI.HtmlControls;
+/// <summary>
 /// Ajax_Action 的摘要说明。
 /// </summary>
 public class Ajax_Action : System.Web.UI.Page
@@ -15,17 +28,17 @@ public class Ajax_Action : System.Web.UI.Page
 	private void Page_Load(object sender, System.EventArgs e)
 	{
 		// 在此处放置用户代码以初始化页面
-		base.Response.Buffer=true;
-		base.Response.ExpiresAbsolute=DateTime.Now-new TimeSpan(1,0,0);
-		base.Response.Expires=0;
-		base.Response.CacheControl ="no-cache";
+		Response.Buffer=true;
+		Response.ExpiresAbsolute=DateTime.Now-new TimeSpan(1,0,0);
+		Response.Expires=0;
+		Response.CacheControl ="no-cache";
 		
 		this.uCard.Visible=false;
 		this.sGrade.Visible=false;
 		this.mRecvs.Visible=false;
 		this.sTopics.Visible=false;
 		
-		switch(base.Request.Params["Command"])
+		switch(Request.Params["Command"])
 		{
 			case "User_Card":
 				this.User_Card();
@@ -68,7 +81,7 @@ public class Ajax_Action : System.Web.UI.Page
 	private void User_Card()
 	{
 		this.uCard.Visible=true;
-		int UserID=Base.toInt(base.Request.Params["userid"],0);
+		int UserID=Base.toInt(Request.Params["userid"],0);
 		
 		Ideas.WebOD webOD = new WebOD();
 		Ideas.Record rd=webOD.User_Detail(UserID);
@@ -113,7 +126,7 @@ public class Ajax_Action : System.Web.UI.Page
 	private void Sort_Grade_Info()
 	{
 		this.sGrade.Visible=true;
-		int SortID=Base.toInt(base.Request.Params["sortid"],0);
+		int SortID=Base.toInt(Request.Params["sortid"],0);
 		Ideas.WebOD webOD = new WebOD();
 		DataTable dt=webOD.Sort_Grade(SortID);
 		webOD.Dispose();
@@ -142,12 +155,12 @@ public class Ajax_Action : System.Web.UI.Page
 	
 	private void Message_Search_User()
 	{
-		int GradeID=Base.toInt(base.Request.Params["gradeid"],0);
-		string SerachKey=Base.toString(base.Request.Params["searchkey"],"").Trim();
+		int GradeID=Base.toInt(Request.Params["gradeid"],0);
+		string SearchKey=Base.toString(Request.Params["searchkey"],"").Trim();
 		
 		this.mRecvs.Visible=true;
 		Ideas.WebOD webOD = new WebOD();
-		DataTable dt=webOD.User_Summary(GradeID,SerachKey);
+		DataTable dt=webOD.User_Summary(GradeID,SearchKey);
 		if(dt.Rows.Count>0)
 		{
 			this.rUserlist.DataSource=dt;
@@ -163,12 +176,12 @@ public class Ajax_Action : System.Web.UI.Page
 	
 	private void Special_Search_Topic()
 	{
-		int SortID=Base.toInt(base.Request.Params["sortid"],0);
-		string SerachKey=Base.toString(base.Request.Params["searchkey"],"").Trim();
+		int SortID=Base.toInt(Request.Params["sortid"],0);
+		string SearchKey=Base.toString(Request.Params["searchkey"],"").Trim();
 		
 		this.sTopics.Visible=true;
 		Ideas.WebOD webOD = new WebOD();
-		DataTable dt=webOD.User_Topics_Summary(SerachKey,SortID,UserOD.Current_ID,"PDate Desc");
+		DataTable dt=webOD.User_Topics_Summary(SearchKey,SortID,UserOD.Current_ID,"PDate Desc");
 		if(dt.Rows.Count>0)
 		{
 			this.rTopiclist.DataSource=dt;

@@ -1,5 +1,18 @@
 namespace IdeaWall.service
-{using System; using System.Collections; using System.ComponentModel; using System.Data; using System.Drawing; using System.Web; using Ideas; using IdeaUpload; using System.Web.SessionState; using System.Web.UI; using System.Web.UI.WebControls; using System.Web.UI.HtmlControls; /// <summary>
+{
+	using System;
+	using System.Collections;
+	using System.ComponentModel;
+	using System.Data;
+	using System.Drawing;
+	using System.Web;
+	using Ideas;
+	using IdeaUpload;
+	using System.Web.SessionState;
+	using System.Web.UI;
+	using System.Web.UI.WebControls;
+	using System.Web.UI.HtmlControls;
+/// <summary>
 /// Personal_Action 的摘要说明。
 /// </summary>
 public class Personal_Action : System.Web.UI.Page
@@ -8,13 +21,13 @@ public class Personal_Action : System.Web.UI.Page
 	{
 		// 在此处放置用户代码以初始化页面
 
-		base.Response.Buffer=true;
-		base.Response.ExpiresAbsolute=DateTime.Now-new TimeSpan(1,0,0);
-		base.Response.Expires=0;
-		base.Response.CacheControl ="no-cache";
+		Response.Buffer=true;
+		Response.ExpiresAbsolute=DateTime.Now-new TimeSpan(1,0,0);
+		Response.Expires=0;
+		Response.CacheControl ="no-cache";
 
 
-		switch(base.Request.Params["Command"])
+		switch(Request.Params["Command"])
 		{
 			case "Modify_Info":
 				this.Modify_Info();
@@ -72,11 +85,11 @@ public class Personal_Action : System.Web.UI.Page
 		Ideas.Record rd=userOD.User_Detail_By_ID(UserID);
 		
 
-		if(userOD.User_Modify_Base(UserID,this.Request.Params["nick"],
-			this.Request.Params["sex"],
-			this.Request.Params["birthday"],
-			this.Request.Params["mood"],
-			this.Request.Files["header"]))
+		if(userOD.User_Modify_Base(UserID,Request.Params["nick"],
+			Request.Params["sex"],
+			Request.Params["birthday"],
+			Request.Params["mood"],
+			Request.Files["header"]))
 		{
 			Redirect_To="../Personal/Default.aspx";
 			Common.SetActionResult("0","修改个人信息成功");
@@ -88,20 +101,20 @@ public class Personal_Action : System.Web.UI.Page
 		}
         
 		userOD.Dispose();
-		base.Response.Redirect(Redirect_To);
+		Response.Redirect(Redirect_To);
 	}
 	
 	private void Modify_Safe()
 	{
 		string Redirect_To;
 		
-		Ideas.Encrypt d = new Encrypt();
+		Ideas.Encrypt en = new Encrypt();
 		Ideas.UserOD userOD=new UserOD();
 		Ideas.Record rd=userOD.User_Detail_By_ID(UserOD.Current_ID);
 
-		if(rd.GetString("Password")==d.EncryptString(this.Request.Params["oldpass"]))
+		if(rd.GetString("Password")==en.EncryptString(Request.Params["oldpass"]))
 		{
-			if(userOD.User_Modify_Safe(UserOD.Current_ID,this.Request.Params["password"]))
+			if(userOD.User_Modify_Safe(UserOD.Current_ID,Request.Params["password"]))
 			{
 				Redirect_To="../Personal/Default.aspx";
 				Common.SetActionResult("0","修改密码安全信息成功");
@@ -119,7 +132,7 @@ public class Personal_Action : System.Web.UI.Page
 		}
         
 		userOD.Dispose();
-		base.Response.Redirect(Redirect_To);
+		Response.Redirect(Redirect_To);
 	}
 	
 	private void User_Header_Delete()
@@ -143,7 +156,7 @@ public class Personal_Action : System.Web.UI.Page
 		}
         
 		userOD.Dispose();
-		base.Response.Redirect(Redirect_To);
+		Response.Redirect(Redirect_To);
 	}
 	
 	private void Invite_Send()
@@ -151,9 +164,9 @@ public class Personal_Action : System.Web.UI.Page
 		int SuccessCount=0,FailCount=0;
 		string Redirect_To,ActionMessage;
 		
-		string recvnames=this.Request.Params["email"].Replace(";",",");
-		string title=this.Request.Params["title"];
-		string content=this.Request.Params["content"].Replace("\r","<br>").Replace("  ", "&nbsp; ");
+		string recvnames=Request.Params["email"].Replace(";",",");
+		string title=Request.Params["title"];
+		string content=Request.Params["content"].Replace("\r","<br>").Replace("  ", "&nbsp; ");
 		string[] recvs=recvnames.Split(System.Convert.ToChar(","));
 		
 
@@ -209,7 +222,7 @@ public class Personal_Action : System.Web.UI.Page
 		
 		Redirect_To="../Personal/Default.aspx";
 		
-		base.Response.Redirect(Redirect_To);
+		Response.Redirect(Redirect_To);
 	}
 	
 	private void Message_Send()
@@ -221,9 +234,9 @@ public class Personal_Action : System.Web.UI.Page
 		
 		if(userOD.Message_Post(
 			SenderID,
-			this.Request.Params["recvsid"],
-			this.Request.Params["title"],
-			this.Request.Params["content"]))
+			Request.Params["recvsid"],
+			Request.Params["title"],
+			Request.Params["content"]))
 		{
 			Redirect_To="../Personal/Messages/Default.aspx";
 			Common.SetActionResult("0","发送站内消息成功");
@@ -235,14 +248,14 @@ public class Personal_Action : System.Web.UI.Page
 		}
         
 		userOD.Dispose();
-		base.Response.Redirect(Redirect_To);
+		Response.Redirect(Redirect_To);
 	}
 	
 	private void Messages_Delete()
 	{
 		string Redirect_To;
 
-		string MessageString = this.Request.Params["Message"];
+		string MessageString = Request.Params["Message"];
 		Ideas.UserOD userOD=new UserOD();
 		
 		if(userOD.Messages_Delete(MessageString))
@@ -257,7 +270,7 @@ public class Personal_Action : System.Web.UI.Page
 		}
 		
 		userOD.Dispose();
-		base.Response.Redirect(Redirect_To);
+		Response.Redirect(Redirect_To);
 	}
 }
 }

@@ -62,25 +62,25 @@ namespace IdeaWall.service
 		//
 		private void Topic_Post()
 		{
-			if((int)UserOD.Current_ID > 0)
+			if(UserOD.Current_ID > 0)
 			{
 				string strNavigateUrl;
-				int iMe = (int)UserOD.Current_ID;
+				int iMe = UserOD.Current_ID;
 				UserOD mo = new UserOD();
-				if(mo.Topic_Just_Exists((int)UserOD.Current_ID))
+				if(mo.Topic_Just_Exists(UserOD.Current_ID))
 				{
 					Common.SetActionResult("1","对不起！您发表主题的速度太快了，请稍等片刻再继续。");
 					strNavigateUrl = "../Personal/Default.aspx";
 				}
-				else if(mo.Topic_Entry((int)UserOD.Current_ID,
+				else if(mo.Topic_Entry(UserOD.Current_ID,
 					Request.Params["title"],
 					Request.Params["content"],
-					(bool)(!Base.isNull((object)Request.Params["ishtml"])),
-					(int)Base.toInt((object)Request.Params["sortid"],0),
-					(int)Base.toInt((object)Request.Params["acount"],0),
+					!Base.isNull(Request.Params["ishtml"]),
+					Base.toInt(Request.Params["sortid"],0),
+					Base.toInt(Request.Params["acount"],0),
 					Request.Params["miniurl"],
-					(int)(Base.isNull((object)Request.Params["jlogin"])?0:1),
-					(int)(Base.isNull((object)Request.Params["jvisit"])?0:1),
+					Base.isNull(Request.Params["jlogin"])?0:1,
+					Base.isNull(Request.Params["jvisit"])?0:1,
 					Request.Params["tags"]
 				))
 				{
@@ -106,14 +106,14 @@ namespace IdeaWall.service
 		//
 		private void Topic_Reply()
 		{
-			if((int)UserOD.Current_ID > 0)
+			if(UserOD.Current_ID > 0)
 			{
 				string strNavigateUrl;
-				int iMe = (int)UserOD.Current_ID;
-				int iTopic = (int)Base.toInt((object)Request.Params["topicid"],0);
-				int iQuite = (int)Base.toInt((object)Request.Params["quiteid"],0);
+				int iMe = UserOD.Current_ID;
+				int iTopic = Base.toInt(Request.Params["topicid"],0);
+				int iQuote = Base.toInt(Request.Params["quiteid"],0);
 				UserOD mo = new UserOD();
-				if(mo.Topic_Just_Exists((int)UserOD.Current_ID))
+				if(mo.Topic_Just_Exists(UserOD.Current_ID))
 				{
 					Common.SetActionResult("1","对不起！您发表回复的速度太快了，请稍等片刻再继续。");
 					strNavigateUrl = "../Topics/Topic_Detail.aspx?TopicID=" + iTopic;
@@ -121,17 +121,17 @@ namespace IdeaWall.service
 				else
 				{
 					Record rTopic = mo.Topic_Detail(iTopic);
-					int iPage = (int)Base.toInt(WI.Trans_Topic_Page((object)rTopic.GetInt("RCount"),12),1);
+					int iPage = Base.toInt(WI.Trans_Topic_Page(rTopic.GetInt("RCount"),12),1);
 					if(iPage <= 0) iPage = 1;
-					if(iQuite > 0)
+					if(iQuote > 0)
 					{
-						Record rQuite = mo.Topic_Detail(iQuite);
+						Record rQuote = mo.Topic_Detail(iQuote);
 						if(mo.Topic_Reply(
 								iMe,
 								iTopic,
 								"Re:" + rTopic.GetString("Title"),
-								"<div class=\"quite\">" + rQuite.GetString("Content") + "</div>&nbsp; <br>" + Request.Params["content"],
-								(bool)(!Base.isNull((object)Request.Params["ishtml"]))
+								"<div class=\"quite\">" + rQuote.GetString("Content") + "</div>&nbsp; <br>" + Request.Params["content"],
+								!Base.isNull(Request.Params["ishtml"])
 						))
 						{
 							Common.SetActionResult("0","恭喜您！引用回复主题成功。");
@@ -150,7 +150,7 @@ namespace IdeaWall.service
 							iTopic,
 							"Re:" + rTopic.GetString("Title"),
 							Request.Params["content"],
-							(bool)(!Base.isNull((object)Request.Params["ishtml"]))
+							!Base.isNull(Request.Params["ishtml"])
 						))
 						{
 							Common.SetActionResult("0","恭喜您！回复主题成功。");
@@ -177,13 +177,13 @@ namespace IdeaWall.service
 		//
 		private void Topic_Jugde()
 		{
-			int iMe = (int)UserOD.Current_ID;
-			int iTopic = (int)Base.toInt((object)Request.Params["topicid"],0);
+			int iMe = UserOD.Current_ID;
+			int iTopic = Base.toInt(Request.Params["topicid"],0);
 			UserOD mo = new UserOD();
 			Record rTopic = mo.Topic_Detail(iTopic);
-			if((int)iMe > 0)
+			if(iMe > 0)
 			{
-				if(rTopic.GetInt("UserID")==(int)iMe)
+				if(rTopic.GetInt("UserID")==iMe)
 				{
 					//作者不能锐评自己的主题
 					Response.Write("3");
@@ -216,11 +216,11 @@ namespace IdeaWall.service
 		//
 		private void Topics_Delete()
 		{
-			if((int)UserOD.Current_ID > 0)
+			if(UserOD.Current_ID > 0)
 			{
 				string strNavigateUrl;
 				string strTopic = Request.Params["Topic"];
-				int iMe = (int)UserOD.Current_ID;
+				int iMe = UserOD.Current_ID;
 				UserOD mo = new UserOD();
 				if(mo.Topics_Delete(strTopic,iMe))
 				{
@@ -246,14 +246,14 @@ namespace IdeaWall.service
 		//
 		private void Topic_Delete()
 		{
-			if((int)UserOD.Current_ID > 0)
+			if(UserOD.Current_ID > 0)
 			{
 				string strNavigateUrl;
-				int iTopic = (int)Base.toInt((object)Request.Params["TopicID"],0);
-				int iMe = (int)UserOD.Current_ID;
+				int iTopic = Base.toInt(Request.Params["TopicID"],0);
+				int iMe = UserOD.Current_ID;
 				UserOD mo = new UserOD();
 				Record rTopic = mo.Topic_Detail(iTopic);
-				int iParentTopicID = (int)(rTopic.GetInt("ParentID") == 0 ? iTopic : rTopic.GetInt("ParentID"));
+				int iParentTopicID = rTopic.GetInt("ParentID") == 0 ? iTopic : rTopic.GetInt("ParentID");
 				if(rTopic.GetInt("ID") > 0)
 				{
 					if(mo.Topic_Action_Exists(iTopic,(int)Ideas.Enum.Topic_Action.删除))
@@ -268,8 +268,8 @@ namespace IdeaWall.service
 					}
 					else 
 					{
-						string strTopicAuthor = (string)(iMe == rTopic.GetInt("UserID") ? "作者" : "管理员");
-						string strTopicAction = (string)(rTopic.GetInt("ParentID") == 0 ? "主题" : "回复");
+						string strTopicAuthor = iMe == rTopic.GetInt("UserID") ? "作者" : "管理员";
+						string strTopicAction = rTopic.GetInt("ParentID") == 0 ? "主题" : "回复";
 						if(mo.Topic_Delete(iTopic,"<font color=\"#969696\"> ===== 此" + strTopicAction + "已被[" + strTopicAuthor + "]删除 ===== </font>",Request.Params["remark"]))
 						{
 							Common.SetActionResult("0","恭喜您！删除" + strTopicAction + "成功。");
@@ -301,14 +301,14 @@ namespace IdeaWall.service
 		//
 		private void Topic_Complaint()
 		{
-			if((int)UserOD.Current_ID > 0)
+			if(UserOD.Current_ID > 0)
 			{
 				string strNavigateUrl;
-				int iTopic = (int)Base.toInt((object)Request.Params["TopicID"],0);
-				int iMe = (int)UserOD.Current_ID;
+				int iTopic = Base.toInt(Request.Params["TopicID"],0);
+				int iMe = UserOD.Current_ID;
 				UserOD mo = new UserOD();
 				Record rTopic = mo.Topic_Detail(iTopic);
-				int iParentTopicID = (int)(rTopic.GetInt("ParentID") == 0 ? iTopic : rTopic.GetInt("ParentID"));
+				int iParentTopicID = rTopic.GetInt("ParentID") == 0 ? iTopic : rTopic.GetInt("ParentID");
 				if(rTopic.GetInt("ID") > 0)
 				{
 					if(mo.Topic_Action_Exists(iTopic,(int)Ideas.Enum.Topic_Action.举报))
@@ -318,7 +318,7 @@ namespace IdeaWall.service
 					}
 					else 
 					{
-						string strTopicAction = (string)(rTopic.GetInt("ParentID") == 0 ? "主题" : "主题回复");
+						string strTopicAction = rTopic.GetInt("ParentID") == 0 ? "主题" : "主题回复";
 						if(mo.Topic_Complaint(iTopic,Request.Params["remark"]))
 						{
 							Common.SetActionResult("0","恭喜您！举报" + strTopicAction + "成功。");
@@ -350,11 +350,11 @@ namespace IdeaWall.service
 		//
 		private void Special_Create()
 		{
-			if((int)UserOD.Current_ID > 0)
+			if(UserOD.Current_ID > 0)
 			{
 				string strNavigateUrl;
 				UserOD mo = new UserOD();
-				int iMe = (int)UserOD.Current_ID;
+				int iMe = UserOD.Current_ID;
 				if(mo.Special_Create(Request.Params["title"],Request.Params["content"],iMe))
 				{
 					strNavigateUrl = "../Personal/specials/Default.aspx";
@@ -379,11 +379,11 @@ namespace IdeaWall.service
 		//
 		private void Special_Modify()
 		{
-			if((int)UserOD.Current_ID > 0)
+			if(UserOD.Current_ID > 0)
 			{
 				string strNavigateUrl;
-				int iSpecialID = (int)Base.toInt((object)Request.Params["sid"],0);
-				int iMe = (int)UserOD.Current_ID;
+				int iSpecialID = Base.toInt(Request.Params["sid"],0);
+				int iMe = UserOD.Current_ID;
 				UserOD mo = new UserOD();
 				if(mo.Special_Detail(iSpecialID).GetInt("UserID") == iMe && mo.Special_Modify(iSpecialID,Request.Params["title"],Request.Params["content"]))
 				{
@@ -409,11 +409,11 @@ namespace IdeaWall.service
 		//
 		private void Special_Delete()
 		{
-			if((int)UserOD.Current_ID > 0)
+			if(UserOD.Current_ID > 0)
 			{
 				string strNavigateUrl;
-				int iSpecialID = (int)Base.toInt((object)Request.Params["specialid"],0);
-				int iMe = (int)UserOD.Current_ID;
+				int iSpecialID = Base.toInt(Request.Params["specialid"],0);
+				int iMe = UserOD.Current_ID;
 				UserOD mo = new UserOD();
 				if(mo.Special_Detail(iSpecialID).GetInt("UserID") == iMe && mo.Special_Delete(iSpecialID))
 				{
@@ -439,11 +439,11 @@ namespace IdeaWall.service
 		//
 		private void Special_Topic_Entry()
 		{
-			if((int)UserOD.Current_ID > 0)
+			if(UserOD.Current_ID > 0)
 			{
 				string strNavigateUrl;
-				int iSpecialID = (int)Base.toInt((object)Request.Params["specialid"],0);
-				int iMe = (int)UserOD.Current_ID;
+				int iSpecialID = Base.toInt(Request.Params["specialid"],0);
+				int iMe = UserOD.Current_ID;
 				UserOD mo = new UserOD();
 				if(mo.Special_Detail(iSpecialID).GetInt("UserID") == iMe && mo.Special_Topic_Entry(iSpecialID,Request.Params["topicsid"]))
 				{
@@ -469,11 +469,11 @@ namespace IdeaWall.service
 		//
 		private void Special_Topics_Delete()
 		{
-			if((int)UserOD.Current_ID > 0)
+			if(UserOD.Current_ID > 0)
 			{
 				string strNavigateUrl;
-				int iSpecialID = (int)Base.toInt((object)Request.Params["specialid"],0);
-				int iMe = (int)UserOD.Current_ID;
+				int iSpecialID = Base.toInt(Request.Params["specialid"],0);
+				int iMe = UserOD.Current_ID;
 				UserOD mo = new UserOD();
 				if(mo.Special_Detail(iSpecialID).GetInt("UserID") == iMe && mo.Special_Topics_Delete(iSpecialID,Request.Params["Topic"]))
 				{
@@ -499,11 +499,11 @@ namespace IdeaWall.service
 		//
 		private void File_Modify()
 		{
-			if((int)UserOD.Current_ID > 0)
+			if(UserOD.Current_ID > 0)
 			{
 				string strNavigateUrl;
-				int iFileID = (int)Base.toInt((object)Request.Params["FileID"],0);
-				int iMe = (int)UserOD.Current_ID;
+				int iFileID = Base.toInt(Request.Params["FileID"],0);
+				int iMe = UserOD.Current_ID;
 				UserOD mo = new UserOD();
 				if(mo.File_Detail(iFileID).GetInt("UserID") == iMe && mo.File_Modify(iFileID,Request.Params["filename"]))
 				{
@@ -529,11 +529,11 @@ namespace IdeaWall.service
 		//
 		private void Files_Delete()
 		{
-			if((int)UserOD.Current_ID > 0)
+			if(UserOD.Current_ID > 0)
 			{
 				string strNavigateUrl;
 				string strFile = Request.Params["File"];
-				int iMe = (int)UserOD.Current_ID;
+				int iMe = UserOD.Current_ID;
 				UserOD mo = new UserOD();
 				if(mo.Files_Delete(strFile,iMe))
 				{

@@ -54,7 +54,7 @@ namespace IdeaWall.service
 		private void Invite_Exists()
 		{
 			UserOD mo = new UserOD();
-			if((bool)(Base.toBool((object)Base.GetConfig("onlyInvite"),false)))
+			if(Base.toBool(Base.GetConfig("onlyInvite"),false))
 			{
 				if(mo.User_Invite_Validate(Request.Params["email"],Request.Params["code"]))
 					Response.Write("0");
@@ -90,19 +90,19 @@ namespace IdeaWall.service
 			string strNavigateUrl;
 			UserOD mo = new UserOD();
 			Record rUser = mo.User_Detail_By_Email(Request.Params["email"]);
-			if((int)rUser.GetInt("ID") == 0)
+			if(rUser.GetInt("ID") == 0)
 			{
 				Common.SetActionResult("1","对不起！您输入的电子邮箱不存在。");
 				strNavigateUrl = "../Member/Login.aspx?prevurl=" + Request.Params["prevurl"];
 			}
 			else if(mo.User_Logon(Request.Params["email"],Request.Params["password"]))
 			{
-				bool bRemember = !Base.isNull((object)Request.Params["remember"]);
+				bool bRemember = !Base.isNull(Request.Params["remember"]);
 				Common.SetSession("ID",rUser.GetString("ID"),bRemember);
 				Common.SetSession("Email",rUser.GetString("Email"),bRemember);
 				Common.SetSession("Detail",rUser);
 				Common.SetSession("News",mo.Message_News(rUser.GetInt("ID")));
-				strNavigateUrl = LocalUrl(((string)Base.toString((object)Request.Params["prevurl"],"../Personal/Default.aspx")).Replace("|","&"),"../Personal/Default.aspx");
+				strNavigateUrl = LocalUrl(Base.toString(Request.Params["prevurl"],"../Personal/Default.aspx").Replace("|","&"),"../Personal/Default.aspx");
 			}
 			else
 			{
@@ -118,7 +118,7 @@ namespace IdeaWall.service
 		private void User_Logout()
 		{
 			Common.Clear(true);
-			Response.Redirect(LocalUrl(((string)Base.toString((object)Request.Params["prevurl"],"../Default.aspx")).Replace("|","&"),"../Default.aspx"));
+			Response.Redirect(LocalUrl(Base.toString(Request.Params["prevurl"],"../Default.aspx").Replace("|","&"),"../Default.aspx"));
 		}
 		//
 		// 只允许站内地址作为返回地址

@@ -20,11 +20,11 @@ namespace IdeaWall.topics
 		private void Page_Load(object sender, System.EventArgs e)
 		{
 
-			WebOD ao = new WebOD();
-			DateTime dt = (DateTime)Base.toDateTime((object)(Base.toInt((object)Request.Params["l_year"],DateTime.Now.Year) + "-" + Base.toInt((object)Request.Params["l_month"],DateTime.Now.Month) + "-1"),DateTime.Now);
-			Record rCalendar = ao.Topic_Calendar(dt);
+			WebOD wod = new WebOD();
+			DateTime dt = Base.toDateTime(Base.toInt(Request.Params["l_year"],DateTime.Now.Year) + "-" + Base.toInt(Request.Params["l_month"],DateTime.Now.Month) + "-1",DateTime.Now);
+			Record rCalendar = wod.Topic_Calendar(dt);
 			pCalendar.InnerHtml = MakeCalendar(rCalendar);
-			ao.Dispose();
+			wod.Dispose();
 			WI.Output_Title(mTitle,"主题日历 ");
 		}
 
@@ -50,20 +50,20 @@ namespace IdeaWall.topics
 
 		public string MakeCalendar(Record rCalendar)
 		{
-			string[] iMonthDay = { "","一月","二月","三月","四月","五月","六月","七月","八月","九月","十月","十一月","十二月"};
+			string[] monthNames = { "","一月","二月","三月","四月","五月","六月","七月","八月","九月","十月","十一月","十二月"};
 			int[] daysInMonth = { 0,31,28,31,30,31,30,31,31,30,31,30,31 };
 			DateTime dt = DateTime.Now;
 			int iToDay = dt.Day;
 			int iToMonth = dt.Month;
 			int iToYear = dt.Year;
-			int iMonth = (int)Base.toInt((object)Request.Params["l_month"],dt.Month);
-			int iDay = (int)Base.toInt((object)Request.Params["l_day"],dt.Day);
-			int iYear = (int)Base.toInt((object)Request.Params["l_year"],dt.Year);
+			int iMonth = Base.toInt(Request.Params["l_month"],dt.Month);
+			int iDay = Base.toInt(Request.Params["l_day"],dt.Day);
+			int iYear = Base.toInt(Request.Params["l_year"],dt.Year);
 			if (iMonth < 1 || iMonth > 12) iMonth = dt.Month;
 			if((iYear%4==0 && iYear%100!=0)||iYear%400==0) daysInMonth[2] = 29;
 			int j = 0 ;
 
-			switch(((System.Enum)DateTime.Parse(iYear + "-" + iMonth + "-1").DayOfWeek).ToString())
+			switch(DateTime.Parse(iYear + "-" + iMonth + "-1").DayOfWeek.ToString())
 			{
 				case "Monday" : j = 1 ; break;
 				case "Tuesday" : j = 2 ; break;
@@ -73,15 +73,15 @@ namespace IdeaWall.topics
 				case "Saturday" : j = 6 ; break;
 				case "Sunday" : j = 0 ; break;
 			}
-			int iNextMonth = (int)Base.toInt((object)Request.Params["l_month"],DateTime.Now.Month) + 1;
-			int iNextYear = (int)Base.toInt((object)Request.Params["l_year"],DateTime.Now.Year);
+			int iNextMonth = Base.toInt(Request.Params["l_month"],DateTime.Now.Month) + 1;
+			int iNextYear = Base.toInt(Request.Params["l_year"],DateTime.Now.Year);
 			if (iNextMonth > 12)	
 			{
 				iNextMonth = 1;
 				iNextYear++;
 			}
-			int iPrevMonth = (int)Base.toInt((object)Request.Params["l_month"],DateTime.Now.Month) - 1;
-			int iPrevYear = (int)Base.toInt((object)Request.Params["l_year"],DateTime.Now.Year);
+			int iPrevMonth = Base.toInt(Request.Params["l_month"],DateTime.Now.Month) - 1;
+			int iPrevYear = Base.toInt(Request.Params["l_year"],DateTime.Now.Year);
 			if (iPrevMonth < 1)		
 			{
 				iPrevMonth = 12;
@@ -90,7 +90,7 @@ namespace IdeaWall.topics
 			string returnString = " <table width=\"100%\" border=\"0\" cellspacing=\"0\" cellpadding=\"0\" class=\"select\"> ";
 			returnString += "\t<tr>";
 			returnString += "\t\t<td> 在这里选择要查看的月份或年份 ";
-			returnString += "\t\t<a href=\"calendar.aspx?l_year=" + iPrevYear + "&l_month=" + iPrevMonth +"\"> ＜</a> <b>" + iMonthDay[iMonth] + "</b>";
+			returnString += "\t\t<a href=\"calendar.aspx?l_year=" + iPrevYear + "&l_month=" + iPrevMonth +"\"> ＜</a> <b>" + monthNames[iMonth] + "</b>";
 			returnString += "\t\t<a href=\"calendar.aspx?l_year=" + iNextYear + "&l_month=" + iNextMonth +"\"> ＞</a> &nbsp; ";
 			returnString += "\t\t<a href=\"calendar.aspx?l_year=" + (iYear-1) + "&l_month=" + iMonth +"\"> ＜</a> <b>" + iYear + " 年</b>";
 			returnString += "\t\t<a href=\"calendar.aspx?l_year=" + (iYear+1) + "&l_month=" + iMonth +"\"> ＞</a> ";
@@ -117,9 +117,9 @@ namespace IdeaWall.topics
 					if(k<=daysInMonth[iMonth])
 					{
 						string t_class="back";
-						DateTime Date = (DateTime)Base.toDateTime((object)(iYear + "-" + iMonth + "-" + k),DateTime.Now);
+						DateTime Date = Base.toDateTime(iYear + "-" + iMonth + "-" + k,DateTime.Now);
 						if(k==iToDay&&iYear==iToYear&&iMonth==iToMonth)	t_class="today";
-						int iCount = (int)Base.toInt((object)rCalendar[Date],0);
+						int iCount = Base.toInt(rCalendar[Date],0);
 						if(iCount == 0)
 						{
 							returnString += "\t<td class=\"" + t_class + "\"> <font>" + k + " 日</font> <br> &nbsp; </td>";

@@ -52,7 +52,7 @@ namespace IdeaWall.topics
 			string Message = "";
 			// 当前用户
 			int currUserID = UserOD.Current_ID;
-			int poperm = Base.toInt(Common.GetSessionItem("PopemID", "0"), 0);
+			int popemID = Base.toInt(Common.GetSessionItem("PopemID", "0"), 0);
 
 			//
 			int vTopicID = Base.toInt(Request.Params["TopicID"], 0);
@@ -74,7 +74,7 @@ namespace IdeaWall.topics
 
 				if (currUserID > 0)
 					if (rTopic.GetInt("ID") > 0)
-						if (wod.Topic_Action_Exists(rTopic.GetInt("ID"), 0))
+						if (wod.Topic_Action_Exists(rTopic.GetInt("ID"), (int)Ideas.Enum.Topic_Action.删除))
 						{
 							isReturn = true;
 							Message = "对不起，此主题已被放入回收站，无法执行举报操作。";
@@ -109,7 +109,7 @@ namespace IdeaWall.topics
 
 				// 是否管理或主题作者
 				if (rTopic.GetInt("ID") > 0)
-					if (currUserID != rTopic.GetInt("UserID") && poperm <= 0)
+					if (currUserID != rTopic.GetInt("UserID") && popemID <= 0)
 					{
 						isReturn = true;
 						Message = "对不起，您没有权限执行此操作。";

@@ -95,7 +95,7 @@ namespace IdeaWall.topics
 			else if (currUserID > 0)
 				topicid.Value = vTopicID.ToString();
 			else
-				pReply.InnerHtml = "<div class=\"bar_warning\"> 回复主题之前，请先<a href=\"../member/login.aspx?prevurl=" + this.Request.RawUrl.Replace("&", "|") + "\">登录</a> </div>";
+				pReply.InnerHtml = "<div class=\"bar_warning\"> 回复主题之前，请先<a href=\"../member/login.aspx?prevurl=" + Request.RawUrl.Replace("&", "|") + "\">登录</a> </div>";
 
 			// 主题分级
 			int vGradeID = UserOD.Current_Grade_ID;

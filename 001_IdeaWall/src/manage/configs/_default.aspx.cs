@@ -23,8 +23,8 @@ namespace IdeaWall.manage.configs {
 
 			// Only PopemID 2 or above may open configuration pages. A missing session value counts
 			// as 0, so such visitors go to the admin login with this URL as prevurl.
-			int d=Base.toInt(Common.GetSessionItem("PopemID","0"),0);
-			if (d<2){
+			int popemID=Base.toInt(Common.GetSessionItem("PopemID","0"),0);
+			if (popemID<2){
 				Common.SetActionResult("1","对不起！您不具备修改配置的权限。");
 				Response.Redirect(Common.Local+"/Manage/Login.aspx?prevurl="+Request.RawUrl.Replace("&","|"));
 			}

@@ -35,8 +35,8 @@ namespace IdeaWall.manage.configs {
 
 			// Configuration needs PopemID 2 or above. Lower ranks are sent to the admin login, and
 			// the return stops further work.
-			int d=Base.toInt(Common.GetSessionItem("PopemID","0"),0);
-			if (d<2){
+			int popemID=Base.toInt(Common.GetSessionItem("PopemID","0"),0);
+			if (popemID<2){
 				Common.SetActionResult("1","对不起！您不具备修改配置的权限。");
 				Response.Redirect(Common.Local+"/Manage/Login.aspx?prevurl="+Request.RawUrl.Replace("&","|"));
 				return;

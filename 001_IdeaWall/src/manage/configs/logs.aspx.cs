@@ -24,8 +24,8 @@ namespace IdeaWall.manage.configs {
 
 		public string sdate;
 		public string edate;
-		public string kdate;
-		public string ddate;
+		public string fromDate;
+		public string toDate;
 
 		private void Page_Load(object sender, System.EventArgs e)
 		{
@@ -36,9 +36,9 @@ namespace IdeaWall.manage.configs {
 			Response.Expires=0;
 			Response.CacheControl="no-cache";
 			
-			int d=Base.toInt(Common.GetSessionItem("PopemID","0"),0);
+			int popemID=Base.toInt(Common.GetSessionItem("PopemID","0"),0);
 			// Only PopemID 2 or above may query the logs. Lower ranks are sent to the admin login.
-			if (d<2){
+			if (popemID<2){
 				Common.SetActionResult("1","对不起！您不具备修改配置的权限。");
 				Response.Redirect(Common.Local+"/Manage/Login.aspx?prevurl="+Request.RawUrl.Replace("&","|"));
 				return;
@@ -46,18 +46,18 @@ namespace IdeaWall.manage.configs {
 
 			// The default range is today to tomorrow, zero-padded as yyyy-MM-dd; month 3, day 7
 			// gives "-03-07". With no dates given, today's entries are covered.
-			DateTime dd=DateTime.Now;
-			DateTime mm=DateTime.Now.AddDays(1);
-			string xxx="";
-			string yyy="";
+			DateTime today=DateTime.Now;
+			DateTime tomorrow=DateTime.Now.AddDays(1);
+			string defaultFrom="";
+			string defaultTo="";
 			
-			xxx=dd.Year+"-"+((dd.Month<10)?"0"+dd.Month:dd.Month.ToString())+"-"+((dd.Day<10)?"0"+dd.Day:dd.Day.ToString());
-			yyy=mm.Year+"-"+((mm.Month<10)?"0"+mm.Month:mm.Month.ToString())+"-"+((mm.Day<10)?"0"+mm.Day:mm.Day.ToString());			
+			defaultFrom=today.Year+"-"+((today.Month<10)?"0"+today.Month:today.Month.ToString())+"-"+((today.Day<10)?"0"+today.Day:today.Day.ToString());
+			defaultTo=tomorrow.Year+"-"+((tomorrow.Month<10)?"0"+tomorrow.Month:tomorrow.Month.ToString())+"-"+((tomorrow.Day<10)?"0"+tomorrow.Day:tomorrow.Day.ToString());			
 			// Supplied fdate and tdate override the defaults and are written back into the inputs.
-			kdate=Base.toString(Request.Params["fdate"],xxx);
-			ddate=Base.toString(Request.Params["tdate"],yyy);
-			fdate.Value=kdate;
-			tdate.Value=ddate;
+			fromDate=Base.toString(Request.Params["fdate"],defaultFrom);
+			toDate=Base.toString(Request.Params["tdate"],defaultTo);
+			fdate.Value=fromDate;
+			tdate.Value=toDate;
 			// PageID falls back to 1, the first page.
 			int pageid=Base.toInt(Request.Params["PageID"],1);
 			
@@ -74,7 +74,7 @@ namespace IdeaWall.manage.configs {
 				username.Value=Request.Params["username"];
 			}
 
-			DataQuery DQ=SD.Manage_Logs(kdate,ddate,managerid,pageid);
+			DataQuery DQ=SD.Manage_Logs(fromDate,toDate,managerid,pageid);
 			// SD is disposed before binding, so DQ.Records and the counts must already be loaded.
 			SD.Dispose();
 			d_Logs.DataSource=DQ.Records;

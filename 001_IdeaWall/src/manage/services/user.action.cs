@@ -64,36 +64,36 @@ namespace IdeaWall.manage.services
 		private void User_Invite()
 		{
 			int oksends = 0 ,nosends = 0 ;
-			string redirect ,table ;
+			string redirect ,resultText ;
 			string email = Request.Params["temail"].Replace(";" ,","); 
 			string title = Request.Params["title"] ;
 			string content = Request.Params["content"].Replace("\r" ,"<br>").Replace("  " ,"&nbsp; ");
 
-			string[] arr = email.Split(Convert.ToChar(",")) ;
+			string[] emails = email.Split(Convert.ToChar(",")) ;
 			SystemOD sys = new SystemOD() ;
-			table = "邀请函发送结果<br>" ;
-			for(int i = 0 ;i < arr.Length ;i ++)
+			resultText = "邀请函发送结果<br>" ;
+			for(int i = 0 ;i < emails.Length ;i ++)
 			{
-				if(Ideas.Base.isNull(arr[i]) == false)
+				if(Ideas.Base.isNull(emails[i]) == false)
 				{
-					string JoinCode = sys.User_Invite(arr[i].Trim()) ;
+					string JoinCode = sys.User_Invite(emails[i].Trim()) ;
                     if (Ideas.Base.isNull(JoinCode))
 					{
-						table += arr[i] + " 已经注册！<br>" ;
+						resultText += emails[i] + " 已经注册！<br>" ;
 						nosends ++ ;
 					}
 					else
 					{
 						string body = content + "<br> <br>点击下面的链接即可注册成为会员(如果链接无法点击，可以复制链接到地址栏，按回车即可开始注册)<br>" ;
-						body += "<a href=\"" + Common.Domain + Common.Local + "/member/join.aspx?email=" + arr[i] + "&code=" + JoinCode + "\" target=\"_blank\">" + Common.Domain + Common.Local + "/member/join.aspx?email=" + arr[i] + "&code=" + JoinCode +"\r\n</a>" ; 
-						if(SMTPMail.SendMail(arr[i].Trim() ,title ,body) == true)
+						body += "<a href=\"" + Common.Domain + Common.Local + "/member/join.aspx?email=" + emails[i] + "&code=" + JoinCode + "\" target=\"_blank\">" + Common.Domain + Common.Local + "/member/join.aspx?email=" + emails[i] + "&code=" + JoinCode +"\r\n</a>" ; 
+						if(SMTPMail.SendMail(emails[i].Trim() ,title ,body) == true)
 						{
-							table += arr[i] + " 发送成功！<br>" ;
+							resultText += emails[i] + " 发送成功！<br>" ;
 							oksends ++ ;
 						}
 						else
 						{
-							table += arr[i] + " 发送失败！<br>" ;
+							resultText += emails[i] + " 发送失败！<br>" ;
 							nosends ++ ;
 						}
 					}
@@ -104,12 +104,12 @@ namespace IdeaWall.manage.services
 			if(nosends > 0)
 			{
 				if(oksends == 0)
-					Common.SetActionResult("1" ,table) ;
+					Common.SetActionResult("1" ,resultText) ;
 				else
-					Common.SetActionResult("2" ,table) ;
+					Common.SetActionResult("2" ,resultText) ;
 			}
 			else
-				Common.SetActionResult("0" ,table) ;
+				Common.SetActionResult("0" ,resultText) ;
 
 			redirect = "../Users/Default.aspx" ;
 			Response.Redirect(redirect) ;

@@ -37,7 +37,7 @@ namespace IdeaWall.personal.files
 
 						// 判断照片类型
 						string	imgext	= ".jpeg.jpg.gif.png.bmp";
-						string	_sta	= Photo.GetFullname(Request.Params[Request.Form.Keys[i] + "_name"]);
+						string	_name	= Photo.GetFullname(Request.Params[Request.Form.Keys[i] + "_name"]);
 						string	_big	= Common.Local + Base.GetConfig("UploadPath") + "user_" + UserOD.Current_ID + "/" + upfile.FileName;
 						string	_small	= "";
 
@@ -55,7 +55,7 @@ namespace IdeaWall.personal.files
 						}
 
 						// 写入到记录
-						OD.File_Upload(_sta, _big, _small, _ext, upfile.FileSize);
+						OD.File_Upload(_name, _big, _small, _ext, upfile.FileSize);
 
 						}
 						finally
