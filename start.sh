@@ -6,13 +6,13 @@
 # logs, pids and mail.log).
 set -eu
 here=$(cd "$(dirname "$0")" && pwd)
-ROOT=$(cd "${ROOT:-$here/001_IdeaWall/src}" && pwd)
+ROOT=$(cd "${ROOT:-$here/IdeaWall/src}" && pwd)
 HTTP_PORT=${HTTP_PORT:-8080}
 FCGI_PORT=${FCGI_PORT:-9000}
 SMTP_HOST=${SMTP_HOST:-127.0.0.1}
 RUN=${RUN:-$here/.run}
 mkdir -p "$RUN"
-[ -f "$ROOT/bin/IdeaWall.dll" ] || dotnet build "$here/001_IdeaWall/IdeaWall.csproj" -v q
+[ -f "$ROOT/bin/IdeaWall.dll" ] || dotnet build "$here/IdeaWall/IdeaWall.csproj" -v q
 
 pids=()
 stop() { kill "${pids[@]}" 2>/dev/null; wait 2>/dev/null; }

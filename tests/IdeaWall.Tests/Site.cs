@@ -27,7 +27,7 @@ namespace IdeaWall.Tests
         {
             string Work = Path.Combine(Path.GetTempPath(), "ideawall-" + Guid.NewGuid().ToString("N"));
             Root = Path.Combine(Work, "root"); Run = Path.Combine(Work, "run");
-            Copy(Path.Combine(Repo, "001_IdeaWall", "src"), Root);
+            Copy(Path.Combine(Repo, "IdeaWall", "src"), Root);
             File.Delete(Path.Combine(Root, "App_Data", "ideas.db"));
             File.Copy(Path.Combine(Repo, "tests", "IdeaWall.Tests", "captcha.aspx"), Path.Combine(Root, "manage", "captcha.aspx"));
             int Http = FreePort(), Fcgi = FreePort();
