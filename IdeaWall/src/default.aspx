@@ -1,4 +1,4 @@
-<%@ Page Language="c#" AutoEventWireup="false" Inherits="IdeaWall.users._default" %>
+<%@ Page Language="c#" AutoEventWireup="false" Inherits="IdeaWall._default" %>
 <%@ Register TagPrefix="uc" TagName="UIHeader" Src="controls/uiheader.ascx" %>
 <%@ Register TagPrefix="uc" TagName="UIGuide" Src="controls/uiguide.ascx" %>
 <%@ Register TagPrefix="uc" TagName="PICKDefault" Src="controls/pickdefault.ascx" %>

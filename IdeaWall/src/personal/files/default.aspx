@@ -1,4 +1,4 @@
-<%@ Page Language="c#" AutoEventWireup="false" Inherits="IdeaWall.personal.topics._default" %>
+<%@ Page Language="c#" AutoEventWireup="false" Inherits="IdeaWall.personal.files._default" %>
 <%@ Register TagPrefix="uc" TagName="UIHeader" Src="../../controls/uiheader.ascx" %>
 <%@ Register TagPrefix="uc" TagName="UPPersonal" Src="../../controls/uppersonal.ascx" %>
 <html>

@@ -4,7 +4,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 
-namespace IdeaWall.personal.topics
+namespace IdeaWall.personal.files
 {
     public class _default : System.Web.UI.Page
     {

@@ -1,4 +1,4 @@
-namespace IdeaWall.users
+namespace IdeaWall
 {
 	using System;
 	using System.Web;
