@@ -11,7 +11,7 @@ using Ideas;
 
 namespace IdeaWall.service
 {
-	public class Topic_Action : System.Web.UI.Page
+	public class Topics_Action : System.Web.UI.Page
 	{
 		private void Page_Load(object sender, System.EventArgs e)
 		{

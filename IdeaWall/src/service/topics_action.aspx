@@ -1,1 +1,1 @@
-<%@ Page Language="c#" AutoEventWireup="false" Inherits="IdeaWall.service.Topic_Action" %>
+<%@ Page Language="c#" AutoEventWireup="false" Inherits="IdeaWall.service.Topics_Action" %>
