@@ -154,9 +154,9 @@ namespace Ideas
 		{
 			return (ExecuteQuery(Sql)>0);
 		}
-		public bool ExecuteExists(string Sql) 
+		public bool ExecuteExists(string Sql, params object[] Values) 
 		{
-			return (Base.toInt(ExecuteScalar(Sql),0)>0);
+			return (Base.toInt(ExecuteScalar(Sql, Values),0)>0);
 		}
 		public string[] ExecuteStrings(string Sql)
 		{

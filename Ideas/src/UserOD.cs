@@ -520,7 +520,7 @@ namespace Ideas
         {
             string cmdText, mine = "";
             foreach (string t in ToIdList(Topics).Split(','))
-                if (Base.toInt(od.ExecuteScalar("Select Count(*) From DB_TOPIC Where ID=? And UserID=?", int.Parse(t), UserID), 0) > 0) mine += "," + t;
+                if (od.ExecuteExists("Select Count(*) From DB_TOPIC Where ID=? And UserID=?", int.Parse(t), UserID)) mine += "," + t;
             Topics = ToIdList(mine);
             cmdText = "Delete From DB_TOPIC Where ID In (" + Topics + ") Or (ParentID In (" + Topics + ") And ParentID>0) ";
             if (od.ExecuteQuery(cmdText) > 0)
